@@ -1,0 +1,8 @@
+using Next.Ipp.Image;
+
+namespace Next.Net.Surfaces
+{
+    public class FillIns
+    {
+    }
+}

@@ -1,0 +1,34 @@
+using System;
+using System.Windows.Data;
+using System.Windows.Media.Imaging;
+using System.Windows.Media.Media3D;
+
+namespace Next.Net.WPF.Controls.Converters
+{
+    /// <summary>
+    /// 삿혤Now촦꿎桿돨濾쀼쫀섞
+    /// </summary>
+    public class SurfaceToRGBConverter : IValueConverter
+    {
+        public object Convert(object value, Type targetType, object parameter, System.Globalization.CultureInfo culture)
+        {
+            var surface = value as Surface;
+            if (surface == null)
+                return null;
+
+            if( targetType.Equals( typeof( BitmapSource ) ) )
+            {
+                return surface.ToRGB();
+            }
+            else
+            {
+                return null;
+            }
+        }
+
+        public object ConvertBack(object value, Type targetType, object parameter, System.Globalization.CultureInfo culture)
+        {
+            return null;
+        }
+    }
+}

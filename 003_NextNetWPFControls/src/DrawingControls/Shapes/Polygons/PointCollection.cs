@@ -1,0 +1,6 @@
+namespace Next.Net.WPF.Controls.DrawingControls.Shapes.Polygons
+{
+    public class PointCollection<T>
+    {
+    }
+}

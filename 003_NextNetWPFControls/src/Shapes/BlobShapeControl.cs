@@ -1,0 +1,131 @@
+using System.Windows;
+using System.Windows.Controls;
+using System.Windows.Media;
+using System.Windows.Media.Imaging;
+using System.Windows.Shapes;
+
+namespace Next.Net.WPF.Controls.Shapes
+{
+    /// <summary>
+    /// 窟넋졍쟁돨뵨굡袒Shape겉딜왭
+    /// </summary>
+    public class BlobShapeControl : VisibleShapeControl
+    {
+        #region 槨뭐竟
+        private static PixelFormat _pixelFormatBgra32 = PixelFormats.Bgra32;
+        private WriteableBitmap _bitmap;
+        private byte[] _bitmapBackBuffer;
+        private int _bitmapPixelWidth;
+        private int _bitmapPixelHeight;
+        private int _bitmapStide;  
+        #endregion
+        #region 槨뭐포
+        public static readonly DependencyProperty FillProperty =
+          DependencyProperty.Register("Fill", typeof(SolidColorBrush), typeof(BlobShapeControl),
+            new FrameworkPropertyMetadata(null, FrameworkPropertyMetadataOptions.AffectsRender | FrameworkPropertyMetadataOptions.SubPropertiesDoNotAffectRender));
+        #endregion
+        #region 懃駱癎넋포
+        /// <summary>
+        /// Fill嶠뀌셨崎꿉璂
+        /// 닒彊뵀똥왯늪籃Shape돨Fill側鑒속돨AffectsRender粱뙤角起
+        /// </summary>
+        public SolidColorBrush Fill
+        {
+            get
+            {
+                return (SolidColorBrush)GetValue(FillProperty);
+            }
+            set
+            {
+                SetValue(FillProperty, value);
+            }
+        }
+
+        #endregion
+        #region 뭐芚포
+
+        /// <summary>
+        /// BlobShape崗펍痰令
+        /// </summary>
+        public BlobShape BlobShape
+        {
+            get { return Shape as BlobShape; }
+        }
+
+        #endregion
+        #region 뭐芚
+        
+        /// <summary>
+        /// 뭐芚
+        /// </summary>
+        public BlobShapeControl(BlobShape blobShape)
+           : base( blobShape )
+        {
+            Shape = blobShape;
+            _InitWriteableBitmap(blobShape.Bound);
+        }
+
+        /// <summary>
+        /// 릿놓迦뺏왕寧轟WriteableBitmap
+        /// </summary>
+        private void _InitWriteableBitmap(Rect bound)
+        {
+            double imageLeft = this.BlobShape.Bound.Left;
+            double imageTop = this.BlobShape.Bound.Top;
+
+            int width = (int)this.BlobShape.Bound.Width;
+            int height = (int)this.BlobShape.Bound.Height;
+            if ((int)width <= 0 || (int)height <= 0)
+            {
+                return;
+            }
+
+
+            _bitmapPixelWidth = (int)width + 1;
+            _bitmapPixelHeight = (int)height + 1;
+            _bitmapStide = ((int)_bitmapPixelWidth * _pixelFormatBgra32.BitsPerPixel + 7) / 8;
+            _bitmap = new WriteableBitmap((int)_bitmapPixelWidth, (int)_bitmapPixelHeight, 96, 96, _pixelFormatBgra32, null);
+            _bitmapBackBuffer = new byte[(int)_bitmapPixelWidth * (int)_bitmapPixelHeight * 4];
+
+        }
+
+        /// <summary>
+        /// 셨崎展蕨唐돨겉딜Fill
+        /// </summary>
+        private void _SetColorOnBitmap(WriteableBitmap bitmap, PointCollection points, Rect bound)
+        {
+            int pixelWidth = bitmap.PixelWidth;
+            int pixelHeight = bitmap.PixelHeight;
+            int left = (int)bound.Left;
+            int top = (int)bound.Top;
+
+            Color fillColor = Fill == null ? Color.FromArgb(0, 0, 0, 0) : Fill.Color;
+
+            foreach (Point pt in points)
+            {
+                int index = ((int)pt.Y - top) * pixelWidth + ((int)pt.X - left);
+                _bitmapBackBuffer[index * 4] = fillColor.B;
+                _bitmapBackBuffer[index * 4 + 1] = fillColor.G;
+                _bitmapBackBuffer[index * 4 + 2] = fillColor.R;
+                _bitmapBackBuffer[index * 4 + 3] = 255;
+            }
+
+            bitmap.WritePixels(new Int32Rect(0, 0, pixelWidth, pixelHeight), _bitmapBackBuffer, _bitmapStide, 0);
+        }
+        #endregion
+        #region 盧랏
+
+        protected override void OnRender(DrawingContext drawingContext)
+        {
+
+            base.OnRender(drawingContext);
+
+            if (_bitmap != null && _bitmapBackBuffer != null)
+            {
+                BlobShape shape = (BlobShape)Shape;
+                _SetColorOnBitmap(_bitmap, shape.Points, shape.Bound);
+            }           
+        }
+        #endregion
+    }
+}

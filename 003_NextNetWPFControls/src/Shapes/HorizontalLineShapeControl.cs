@@ -1,0 +1,200 @@
+using System;
+using System.Windows;
+using System.Windows.Controls;
+using System.Windows.Input;
+using System.Windows.Media;
+using DrawPoint = Next.Net.WPF.Controls.DrawingControls.Point;
+
+namespace Next.Net.WPF.Controls.Shapes
+{
+    public class HorizontalLineShapeControl : DrawableShapeControl
+    {
+        #region 뭐竟
+        private bool _isClipped = false; //角뤠陋猷橄毖
+        #endregion
+        #region 槨뭐포
+
+        public static readonly DependencyProperty HorizontalLineProperty =
+          DependencyProperty.RegisterAttached("HorizontalLine", typeof(HorizontalLineShape), typeof(HorizontalLineShapeControl), new PropertyMetadata(new HorizontalLineShape()));
+
+        public static readonly DependencyProperty StartProperty =
+            DependencyProperty.Register("Start", typeof(DrawPoint), typeof(HorizontalLineShapeControl), new PropertyMetadata(null, (o, e) => { GetHorizontalLineProperty(o).Start = (DrawPoint)e.NewValue; }));
+
+        public static readonly DependencyProperty EndProperty =
+            DependencyProperty.Register("End", typeof(DrawPoint), typeof(HorizontalLineShapeControl), new PropertyMetadata(null, (o, e) => { GetHorizontalLineProperty(o).End = (DrawPoint)e.NewValue; }));
+
+        public static HorizontalLineShape GetHorizontalLineProperty(DependencyObject obj)
+        {
+            return (HorizontalLineShape)obj.GetValue(ShapeProperty);
+        }
+
+        private static void SetHorizontalLineProperty(DependencyObject obj, HorizontalLineShape value)
+        {
+            obj.SetValue(ShapeProperty, value);
+        }
+
+        #endregion
+        #region 槨뭐포
+
+        public DrawPoint Start
+        {
+            get
+            {
+                return (DrawPoint)GetValue(StartProperty);
+            }
+            set
+            {
+                SetValue(StartProperty, value);
+            }
+        }
+
+        public DrawPoint End
+        {
+            get
+            {
+                return (DrawPoint)GetValue(EndProperty);
+            }
+            set
+            {
+                SetValue(EndProperty, value);
+            }
+        }
+        #endregion
+        #region 眠痰포
+
+        /// <summary>
+        /// 눼쉔쌈눔겼좃痰돨卦휭窟넋HorizontalLineShape
+        /// </summary>
+        private HorizontalLineShape HorizontalLine
+        {
+            get
+            {
+                return GetHorizontalLineProperty(this);
+            }
+        }
+
+        /// <summary>
+        /// 눼쉔渚눗욋촤꺼鷺퍅돨HorizontalLineShape
+        /// </summary>
+        private HorizontalLineShape RenderHorizontalLineShape
+        {
+            get
+            {
+                return GetHorizontalLineProperty(this);
+            }
+        }
+
+        #endregion
+        #region 뭐芚
+
+        /// <summary>
+        /// 뭐芚
+        /// </summary>
+        public HorizontalLineShapeControl(HorizontalLineShape horizontalLine)
+            : base(horizontalLine)
+        {
+            RenderShape = RenderHorizontalLineShape;
+
+            PreviewMouseLeftButtonDown += (o, e) =>
+            {
+                if (DrawState == eDrawStates.End && IsMouseOver)
+                {
+                    _isClipped = true;
+                }
+            };
+            PreviewMouseLeftButtonUp += (o, e) =>
+            {
+                if (DrawState == eDrawStates.End)
+                {
+                    _isClipped = false;
+                }
+            };
+            PreviewMouseMove += (o, e) =>
+            {
+                if (DrawState == eDrawStates.End && e.LeftButton == MouseButtonState.Pressed && _isClipped)
+                {
+                    Rect shapeRect = new Rect(0, 0, Owner.ActualWidth, Owner.ActualHeight);
+                    Point mousePos = e.GetPosition(Owner);
+
+                    mousePos.X = mousePos.X < 0 ? 0 : mousePos.X > Owner.ActualWidth ? Owner.ActualWidth : mousePos.X;
+                    mousePos.Y = mousePos.Y < 0 ? 0 : mousePos.Y > Owner.ActualHeight ? Owner.ActualHeight : mousePos.Y;
+                    if (_isClipped)
+                    {
+                        _UpdateLine(mousePos);
+                    }
+                }
+                if (e.LeftButton == MouseButtonState.Released)
+                {
+                    _isClipped = false;
+                }
+            };
+        }
+
+        /// <summary>
+        /// 리劤HorizontalLineShape돨펜檄鑒令
+        /// </summary>
+        /// <param name="position">最貢窟넋替뙤돨寧땍貫零</param>
+        private void _UpdateLine(Point position)
+        {
+            try
+            {
+                RenderHorizontalLineShape.Start = new DrawPoint(0, position.Y);
+                RenderHorizontalLineShape.End = new DrawPoint(Owner == null ? 0 : Owner.Width - 1, position.Y);
+                HorizontalLine.Start = RenderHorizontalLineShape.Start;
+                HorizontalLine.End = RenderHorizontalLineShape.End;
+            }
+            catch (Exception)
+            {
+            }
+        }
+
+        #endregion
+        #region 盧랏
+
+        protected override void OnRender(DrawingContext drawingContext)
+        {
+
+            base.OnRender(drawingContext);
+            if (RenderHorizontalLineShape == null)
+            {
+                return;
+            }
+
+            if (IsMouseOver)
+            {
+                if (DrawState == eDrawStates.End)
+                {
+                    drawingContext.DrawLine(new Pen(Brushes.Red, RenderHorizontalLineShape.StrokeThickness), RenderHorizontalLineShape.Start, RenderHorizontalLineShape.End);
+                }
+            }
+        }
+
+        protected override void Draw_MouseLeftButtonDown(object sender, MouseButtonEventArgs e)
+        {
+            if (DrawState == eDrawStates.Start)
+            {
+                _UpdateLine(e.GetPosition(Owner));
+                DrawState = eDrawStates.End;
+            }
+            InvalidateVisual();
+        }
+
+        protected override void Draw_MouseLeftButtonUp(object sender, MouseButtonEventArgs e)
+        {
+
+        }
+
+        protected override void Draw_MouseMove(object sender, MouseEventArgs e)
+        {
+
+        }
+
+        protected override void Draw_MouseRightButtonUp(object sender, MouseButtonEventArgs e)
+        {
+
+        } 
+
+        #endregion
+    }
+
+}
