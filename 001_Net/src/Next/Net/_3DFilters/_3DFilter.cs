@@ -51,5 +51,29 @@ namespace Next.Net._3DFilters
             MaskData* dpSrcMask = src._Mask();
             _3DFilters.RemoveTiltImages(src._ZMap(), dpSrcMask, ds_, dpDst, r);
         }
+        public static unsafe void HighPass(Surface src, Surface dst, Size kernel, Rectangle roi)
+        {
+            Rect r = ARUtilFuncs.Net.Conv_Rectangle_To_Rect(roi);
+            MaskData* dpDst = dst._Mask();
+            ZMapData* ds_ = dst._ZMap();
+            MaskData* dpSrcMask = src._Mask();
+            _3DFilters.HighPassImages(src._ZMap(), dpSrcMask, ds_, dpDst, r, kernel.Width, kernel.Height);
+        }
+        public static unsafe void LowPass(Surface src, Surface dst, Size kernel, Rectangle roi)
+        {
+            Rect r = ARUtilFuncs.Net.Conv_Rectangle_To_Rect(roi);
+            MaskData* dpDst = dst._Mask();
+            ZMapData* ds_ = dst._ZMap();
+            MaskData* dpSrcMask = src._Mask();
+            _3DFilters.LowPassImages(src._ZMap(), dpSrcMask, ds_, dpDst, r, kernel.Width, kernel.Height);
+        }
+        public static unsafe void Median(Surface src, Surface dst, Size kernel, Rectangle roi)
+        {
+            Rect r = ARUtilFuncs.Net.Conv_Rectangle_To_Rect(roi);
+            MaskData* dpDst = dst._Mask();
+            ZMapData* ds_ = dst._ZMap();
+            MaskData* dpSrcMask = src._Mask();
+            _3DFilters.MedianImages(src._ZMap(), dpSrcMask, ds_, dpDst, r, kernel.Width, kernel.Height);
+        }
     }
 }

@@ -1,0 +1,9 @@
+namespace Next.Ipp.Image
+{
+    public unsafe struct MaskData
+    {
+        public byte* Data;
+        public int Width;
+        public int Height;
+    }
+}

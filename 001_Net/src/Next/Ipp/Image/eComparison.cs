@@ -1,0 +1,11 @@
+namespace Next.Ipp.Image
+{
+    public enum eComparison
+    {
+        Less = 0,
+        LessEqual,
+        Equal,
+        GreaterEqual,
+        Greater
+    }
+}

@@ -1,0 +1,12 @@
+namespace Next.Net
+{
+    public enum eSurfaceExtensions
+    {
+        Invalid,
+        Surf,
+        Sur,
+        Csv,
+        Ply,
+        Obj
+    }
+}

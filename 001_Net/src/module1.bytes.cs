@@ -1,0 +1,80 @@
+using System;
+using System.IO;
+using System.Runtime.InteropServices;
+using System.Text;
+
+internal partial class Module1
+{
+	private const string SurfaceHead = "SURF";
+
+	private const int SurfaceVersion = 2;
+
+	internal static Next.Net.Surface CreateSurfaceFromBytes(byte[] bytes)
+	{
+		if (bytes == null)
+		{
+			throw new ArgumentNullException("bytes");
+		}
+		using (BinaryReader binaryReader = new BinaryReader(new MemoryStream(bytes, false)))
+		{
+			if (bytes.Length >= 4 && Encoding.ASCII.GetString(bytes, 0, 4).Equals(SurfaceHead))
+			{
+				binaryReader.ReadBytes(4);
+				int version = binaryReader.ReadInt32();
+				if (version != SurfaceVersion)
+				{
+					throw new IOException("Unsupported surface version " + version);
+				}
+			}
+			int width = binaryReader.ReadInt32();
+			int height = binaryReader.ReadInt32();
+			double resolutionX = binaryReader.ReadDouble();
+			double resolutionY = binaryReader.ReadDouble();
+			double resolutionZ = binaryReader.ReadDouble();
+			long count = (long)width * height;
+			if (width < 0 || height < 0 || count * 5 > bytes.Length - binaryReader.BaseStream.Position)
+			{
+				throw new EndOfStreamException("Invalid surface size " + width + " x " + height);
+			}
+			Next.Net.Surface surface = new Next.Net.Surface(width, height);
+			surface.ResolutionX = resolutionX;
+			surface.ResolutionY = resolutionY;
+			surface.ResolutionZ = resolutionZ;
+			float[] zMap = surface.ZMap;
+			for (int i = 0; i < zMap.Length; i++)
+			{
+				zMap[i] = binaryReader.ReadSingle();
+			}
+			binaryReader.Read(surface.Mask, 0, surface.Mask.Length);
+			return surface;
+		}
+	}
+
+	internal static byte[] GetSurfaceBytes(Next.Net.Surface surface, [MarshalAs(UnmanagedType.U1)] bool forceLegacy)
+	{
+		if (surface == null)
+		{
+			throw new ArgumentNullException("surface");
+		}
+		MemoryStream memoryStream = new MemoryStream();
+		using (BinaryWriter binaryWriter = new BinaryWriter(memoryStream))
+		{
+			if (!forceLegacy)
+			{
+				binaryWriter.Write(Encoding.ASCII.GetBytes(SurfaceHead));
+				binaryWriter.Write(SurfaceVersion);
+			}
+			binaryWriter.Write(surface.Width);
+			binaryWriter.Write(surface.Height);
+			binaryWriter.Write(surface.ResolutionX);
+			binaryWriter.Write(surface.ResolutionY);
+			binaryWriter.Write(surface.ResolutionZ);
+			foreach (float z in surface.ZMap)
+			{
+				binaryWriter.Write(z);
+			}
+			binaryWriter.Write(surface.Mask);
+		}
+		return memoryStream.ToArray();
+	}
+}

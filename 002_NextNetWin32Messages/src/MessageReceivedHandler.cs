@@ -1,0 +1,4 @@
+namespace Next.Net.Win32Messages
+{
+    public delegate void MessageReceivedHandler(object sender, string message);
+}
