@@ -171,7 +171,7 @@ namespace Next.Net.WPF.Controls.Shapes
 
         protected override void Draw_MouseLeftButtonDown(object sender, MouseButtonEventArgs e)
         {
-            if (DrawState == eDrawStates.Start)
+            if (DrawState == eDrawStates.Begin)
             {
                 _UpdateLine(e.GetPosition(Owner));
                 DrawState = eDrawStates.End;

@@ -140,7 +140,7 @@ namespace Next.Net.WPF.Controls.Viewers
         /// </summary>
         static _Viewer3D()
         {
-            FrameworkElement.DefaultStyleKeyProperty.OverrideMetadata(typeof(Viewer3D), new FrameworkPropertyMetadata(typeof(Viewer3D)));
+            FrameworkElement.DefaultStyleKeyProperty.OverrideMetadata(typeof(_Viewer3D), new FrameworkPropertyMetadata(typeof(_Viewer3D)));
         }
 
         /// <summary>

@@ -1,0 +1,6 @@
+namespace Next.Net.WPF.Controls.Utils
+{
+    public class BehaviorCollection
+    {
+    }
+}

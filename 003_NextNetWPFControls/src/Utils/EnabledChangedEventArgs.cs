@@ -1,0 +1,8 @@
+namespace Next.Net.WPF.Controls.Utils
+{
+    using System;
+
+    public class EnabledChangedEventArgs : EventArgs
+    {
+    }
+}

@@ -1,0 +1,6 @@
+namespace Next.Net.WPF.Controls.Viewers
+{
+    public class Viewer2D : DrawingControl
+    {
+    }
+}
