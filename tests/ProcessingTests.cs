@@ -8,7 +8,7 @@ namespace beldeVan.Tests
 {
     public class ProcessingTests
     {
-        private static Surface _Surface(int width, float[] heights, byte[] mask)
+        internal static Surface _Surface(int width, float[] heights, byte[] mask)
         {
             var surface = new Surface(width, heights.Length / width);
             heights.CopyTo(surface.ZMap, 0);

@@ -73,7 +73,16 @@ namespace ViewModel.Geometry2D
             if (e.PropertyName.Equals("Geometry"))
             {
                 IsDone = false;
-                if (Shape is EllipseShape)
+                if (Shape is TriangleShape)
+                {
+                    TriangleShape tShape = Shape as TriangleShape;
+                    if (!tShape.Geometry.IsEmpty())
+                    {
+                        GeometryResult = GeometryParser.CreateGeometryResult(Surface, tShape) as GeometryTriangleResultModel;
+                        Task.Run(() => ShapeInRangePoints(tShape));
+                    }
+                }
+                else if (Shape is EllipseShape)
                 {
                     EllipseShape eShape = Shape as EllipseShape;
                     if (!eShape.Geometry.IsEmpty())

@@ -1,5 +1,4 @@
 using Next.Net;
-using Next.Net.Fittings;
 using Next.Net.WPF.Controls.Shapes;
 using ViewModel.Profiles.Methods;
 using ViewModel.Profiles.Series;

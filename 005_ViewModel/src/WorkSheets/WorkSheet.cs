@@ -1,5 +1,4 @@
 using Next.Net;
-using Next.Net.FileIO;
 using Next.Net.WPF.Controls.DrawingControls;
 using Next.Net.WPF.Controls.DrawingControls.Shapes;
 using Next.Net.WPF.Controls.DrawingControls.Shapes.Ellipses;
@@ -16,14 +15,9 @@ using System.Windows.Input;
 using System.Xml;
 using System.Collections.ObjectModel;
 using ViewModel.Filters;
-using ViewModel.Filters.Execute;
-using ViewModel.ImageResults;
 using ViewModel.Profiles;
 using ViewModel.Profiles.Methods;
-using ViewModel.Profiles.Results;
-using ViewModel.Profiles.Operations;
 using ViewModel.Profiles.Series;
-using ViewModel.Profiles.Series.Defect;
 using ViewModel.Commons;
 using ViewModel.Geometry2D;
 using ViewModel.PeakCounts;
@@ -192,8 +186,6 @@ namespace ViewModel.WorkSheets
         #endregion
 
         #region Properties
-        private System.Windows.Media.Media3D.Point3D Scale { get; set; }
-
         public String FilePath
         {
             get { return _filePath; }

@@ -1,0 +1,9 @@
+using System.Collections.Generic;
+
+namespace ViewModel.Commons
+{
+    public interface IContextMenu
+    {
+        IList<ContextMenuStructure> MenuList { get; }
+    }
+}

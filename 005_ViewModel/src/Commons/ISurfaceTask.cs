@@ -1,0 +1,7 @@
+namespace ViewModel.Commons
+{
+    public interface ISurfaceTask
+    {
+        Next.Net.Surface Surface { get; set; }
+    }
+}

@@ -1,0 +1,6 @@
+namespace ViewModel.Profiles
+{
+    public interface IProfile
+    {
+    }
+}

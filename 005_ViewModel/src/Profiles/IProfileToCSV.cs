@@ -1,0 +1,9 @@
+using System.Windows.Input;
+
+namespace ViewModel.Profiles
+{
+    public interface IProfileToCSV
+    {
+        ICommand SaveProfileToCSVCommand { get; }
+    }
+}

@@ -1,0 +1,7 @@
+namespace ViewModel.Profiles
+{
+    public interface ISeriesAble
+    {
+        Series.ISeries Series { get; set; }
+    }
+}

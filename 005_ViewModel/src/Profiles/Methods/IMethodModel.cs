@@ -1,0 +1,9 @@
+using ViewModel.Profiles.Series;
+
+namespace ViewModel.Profiles.Methods {
+    public interface IMethodModel {
+        ISeries Series { get; set; }
+
+        void Compute();
+    }
+}

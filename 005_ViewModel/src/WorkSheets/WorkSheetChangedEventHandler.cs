@@ -1,0 +1,4 @@
+namespace ViewModel.WorkSheets
+{
+    public delegate void WorkSheetChangedEventHandler(object sender, WorkSheet workSheet);
+}
