@@ -90,7 +90,7 @@ namespace beldeVan.CommonControls
                     var splash = SplashScreenManager.CreateWaitIndicator(new DXSplashScreenViewModel(), true);
                     splash.Show();
 
-                    wsheet.Filters.Add(obox.SelectedItem as FilterViewModel);
+                    wsheet.Filters.Add((obox.SelectedItem as FilterViewModel).Clone());
 
                     SplashScreenManager.CloseAll();
                 }

@@ -192,6 +192,8 @@ namespace beldeVan.Commons
         public WorkSheetManager()
         {
             _InitCommands();
+
+            FileAutoSaveHandler.Collection = ExtendedWorkSheets;
         }
 
         #endregion
@@ -720,6 +722,11 @@ namespace beldeVan.Commons
 
             internal void Save()
             {
+                if (!File.Exists(_temporarySurfaceFileName))
+                {
+                    File.WriteAllBytes(_temporarySurfaceFileName, Next.Net.Surface.ToStream(WorkSheet.OriginalSurface, false));
+                }
+
                 var xml = this._ToXml();
                 using (FileStream fileStream = new FileStream(_temporaryFileName, FileMode.Create, FileAccess.Write))
                 {
@@ -835,6 +842,7 @@ namespace beldeVan.Commons
             {
                 _timer.Tick += _timer_Tick;
                 _timer.Interval = new TimeSpan(0, 0, 5);
+                _timer.Start();
             }
 
             /// <summary>

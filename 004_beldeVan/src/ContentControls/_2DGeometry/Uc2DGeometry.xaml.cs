@@ -1,4 +1,3 @@
-using DevExpress.Mvvm.Native;
 using Next.Net.WPF.Controls.DrawingControls.Shapes.Ellipses;
 using Next.Net.WPF.Controls.DrawingControls.Shapes.Polygons;
 using Next.Net.WPF.Controls.DrawingControls.Shapes.Rectangles;
