@@ -1,4 +1,3 @@
-using System;
 using System.IO;
 using System.Runtime.InteropServices;
 using System.Text;
@@ -11,10 +10,6 @@ internal partial class Module1
 
 	internal static Next.Net.Surface CreateSurfaceFromBytes(byte[] bytes)
 	{
-		if (bytes == null)
-		{
-			throw new ArgumentNullException("bytes");
-		}
 		using (BinaryReader binaryReader = new BinaryReader(new MemoryStream(bytes, false)))
 		{
 			if (bytes.Length >= 4 && Encoding.ASCII.GetString(bytes, 0, 4).Equals(SurfaceHead))
@@ -52,10 +47,6 @@ internal partial class Module1
 
 	internal static byte[] GetSurfaceBytes(Next.Net.Surface surface, [MarshalAs(UnmanagedType.U1)] bool forceLegacy)
 	{
-		if (surface == null)
-		{
-			throw new ArgumentNullException("surface");
-		}
 		MemoryStream memoryStream = new MemoryStream();
 		using (BinaryWriter binaryWriter = new BinaryWriter(memoryStream))
 		{

@@ -20,15 +20,6 @@ namespace Next.Net
 
         public unsafe Surface(int width, int height)
         {
-            if (width < 0)
-            {
-                throw new ArgumentOutOfRangeException(nameof(width));
-            }
-            if (height < 0)
-            {
-                throw new ArgumentOutOfRangeException(nameof(height));
-            }
-
             _width = width;
             _height = height;
             _zMap = new float[width * height];

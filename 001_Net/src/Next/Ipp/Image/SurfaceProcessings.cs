@@ -111,23 +111,8 @@ namespace Next.Ipp.Image
         // Mean over valid pixels.
         public static unsafe float ds_Mean(ZMapData* src, MaskData* mask, Rect roi)
         {
-            Rect r = roi.Clip(Math.Min(src->Width, mask->Width), Math.Min(src->Height, mask->Height));
-            double sum = 0.0;
-            long count = 0;
-            for (int y = r.Y; y < r.Y + r.Height; y++)
-            {
-                float* s = src->Data + y * src->Width;
-                byte* m = mask->Data + y * mask->Width;
-                for (int x = r.X; x < r.X + r.Width; x++)
-                {
-                    if (m[x] == 0)
-                    {
-                        sum += s[x];
-                        count++;
-                    }
-                }
-            }
-            return count > 0 ? (float)(sum / count) : float.NaN;
+            ds_MeanStdDev(src, mask, roi, out double mean, out _);
+            return (float)mean;
         }
 
         // Mean and population standard deviation over valid pixels.

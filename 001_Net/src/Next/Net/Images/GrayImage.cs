@@ -15,11 +15,6 @@ namespace Next.Net.Images
 
         public unsafe GrayImage(Size size)
         {
-            if (size.Width < 0 || size.Height < 0)
-            {
-                throw new ArgumentOutOfRangeException(nameof(size));
-            }
-
             _width = size.Width;
             _height = size.Height;
             _pixels = new byte[_width * _height];
