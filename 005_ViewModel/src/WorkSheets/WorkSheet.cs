@@ -352,8 +352,8 @@ namespace ViewModel.WorkSheets
             {
                 this.Filters.Clear();
 
-                if (this.Profiles.Count > 0)
-                    this.Profiles.Clear();
+                while (this.Profiles.Count > 0)
+                    this.Profiles.RemoveAt(0);
 
                 string xmlFile;
                 using (StreamReader streamReader = new StreamReader(openDialog.FileName, Encoding.UTF8))
