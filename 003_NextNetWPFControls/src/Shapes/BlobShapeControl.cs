@@ -124,6 +124,7 @@ namespace Next.Net.WPF.Controls.Shapes
             {
                 BlobShape shape = (BlobShape)Shape;
                 _SetColorOnBitmap(_bitmap, shape.Points, shape.Bound);
+                drawingContext.DrawImage(_bitmap, new Rect(shape.Bound.Left, shape.Bound.Top, _bitmap.PixelWidth, _bitmap.PixelHeight));
             }           
         }
         #endregion
