@@ -24,8 +24,13 @@ namespace beldeVan
             _listNavigation.ItemsSource = new List<NavigationMenuViewModel>()
             {
                 new NavigationMenuViewModel() { Header = "Pre-processing", ContentType = typeof(ContentControls.PreProcessings.UcPreProcessing) },
+                new NavigationMenuViewModel() { Header = "Profile", ContentType = typeof(ContentControls.Analysis.Profiles.UcProfile) },
                 new NavigationMenuViewModel() { Header = "2D Geometry", ContentType = typeof(ContentControls._2DGeometry.Uc2DGeometry) },
+                new NavigationMenuViewModel() { Header = "Peak Count", ContentType = typeof(ContentControls.Analysis.PeakCounts.UcPeakCount) },
+                new NavigationMenuViewModel() { Header = "Report", ContentType = typeof(ContentControls.Reports.UcReport) },
+                new NavigationMenuViewModel() { Header = "3D", ContentType = typeof(ContentControls._3DViewers.Uc3DViewer) },
             };
+            _listNavigation.SelectedIndex = 0;
 
             Loaded += (o, e) => Manager.LoadTemporaries();
         }
