@@ -6,6 +6,7 @@ using System.Collections;
 using System.Collections.Generic;
 using System.Collections.ObjectModel;
 using System.Collections.Specialized;
+using System.ComponentModel;
 using System.Linq;
 using System.Reflection;
 using System.Windows;
@@ -320,9 +321,11 @@ namespace Next.Net.WPF.Controls
             {
                 case NotifyCollectionChangedAction.Add:
                     _UpdateItemsSource(e.NewItems, ShapeMemberPath);
+                    foreach (var item in e.NewItems.OfType<INotifyPropertyChanged>()) item.PropertyChanged += _ItemPropertyChanged;
                     break;
                 case NotifyCollectionChangedAction.Remove:
                     _ClearItemsSource(e.OldItems, ShapeMemberPath);
+                    foreach (var item in e.OldItems.OfType<INotifyPropertyChanged>()) item.PropertyChanged -= _ItemPropertyChanged;
                     break;
                 case NotifyCollectionChangedAction.Replace:
                     _ClearItemsSource(e.OldItems, ShapeMemberPath);
@@ -334,6 +337,13 @@ namespace Next.Net.WPF.Controls
                 case NotifyCollectionChangedAction.Move:
                 default:
                     break;
+            }
+        }
+        private void _ItemPropertyChanged(object sender, PropertyChangedEventArgs e)
+        {
+            if (e.PropertyName == ShapeMemberPath)
+            {
+                _UpdateItemsSource(new[] { sender }, ShapeMemberPath);
             }
         }
         public static readonly DependencyProperty ShapeMemberPathProperty = DependencyProperty.Register(

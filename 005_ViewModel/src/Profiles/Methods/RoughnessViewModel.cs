@@ -40,7 +40,7 @@ namespace ViewModel.Profiles.Methods {
 
         public override void Compute() {
             try {
-                var originData = from point in Series.Where(x => !x.IsMask) select point.Position.Z;
+                var originData = from point in Series.Where(x => !x.IsMask) select point.Y;
 
                 var avg = originData.Average();
                 Avg = avg;

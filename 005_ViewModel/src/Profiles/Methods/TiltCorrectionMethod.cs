@@ -42,7 +42,7 @@ namespace ViewModel.Profiles.Methods {
                     }
                     _lineEquation = TiltCorrection.LinearLineFitting(selectedPoints);
 
-                    var pList = Series.Select(p => p.IsMask ? 0 : p.Y - _lineEquation.GetY(p.X)).ToList();
+                    var pList = Series.Where(p => !p.IsMask).Select(p => p.Y - _lineEquation.GetY(p.X)).ToList();
 
                     var minY_tilt = pList.Min();
                     int valuableIndex = 0;
@@ -51,7 +51,7 @@ namespace ViewModel.Profiles.Methods {
                         double y = 0;
                         if (p.IsMask) y = double.NaN;
                         else {
-                            y = p.Y - minY_tilt - pList[valuableIndex];
+                            y = pList[valuableIndex] - minY_tilt;
                             valuableIndex++;
                         }
 

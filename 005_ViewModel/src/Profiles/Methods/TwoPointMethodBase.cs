@@ -94,6 +94,7 @@ namespace ViewModel.Profiles.Methods {
             base.ReadXml(node);
             _start = SelectedSeries.FirstOrDefault();
             _end = SelectedSeries.LastOrDefault();
+            Compute();
 
             OnPropertyChanged("Start");
             OnPropertyChanged("End");
