@@ -250,7 +250,11 @@ namespace beldeVan.Commons
                     // FilePath 는 빠질수 없음
                     if (_ofd.FileName != null)
                     {
-                        (UcWorksheetsView.ListWorkSheet.ItemsSource as WorkSheetCollection).LastOrDefault().FilePath = _ofd.FileName;
+                        var workSheets = UcWorksheetsView.ListWorkSheet.ItemsSource as WorkSheetCollection;
+                        for (int i = 0; i < _ofd.FileNames.Length; i++)
+                        {
+                            workSheets[workSheets.Count - _ofd.FileNames.Length + i].FilePath = _ofd.FileNames[i];
+                        }
                     }
                 }
                 catch (Exception)
@@ -328,13 +332,10 @@ namespace beldeVan.Commons
                 return;
             }
 
-            if (exSheet.IsFileChanged)
-            {
-                WorkSheet.SaveAs(exSheet.WorkSheet, exSheet.WorkSheet.FilePath);
-                exSheet.OriginHash = exSheet.CurrentHash;
+            WorkSheet.SaveAs(exSheet.WorkSheet, exSheet.WorkSheet.FilePath);
+            exSheet.OriginHash = exSheet.CurrentHash;
 
-                exSheet.Save();
-            }
+            exSheet.Save();
         }
         /// <summary>
         /// Remove surface files.
@@ -391,7 +392,17 @@ namespace beldeVan.Commons
         /// <param name="e"></param>
         private void _window_Closing(object sender, CancelEventArgs e)
         {
-
+            foreach (var exSheet in ExtendedWorkSheets)
+            {
+                if (exSheet.IsFileChanged)
+                {
+                    exSheet.Save();
+                }
+                else
+                {
+                    exSheet.Dispose();
+                }
+            }
         }
 
         /// <summary>
