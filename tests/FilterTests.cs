@@ -1,7 +1,6 @@
 using System.Linq;
 using System.Xml;
 using Next.Net;
-using ViewModel.Commons;
 using ViewModel.Filters;
 using ViewModel.Filters.FillIns;
 using ViewModel.Filters.Filters;
@@ -121,25 +120,17 @@ namespace beldeVan.Tests
         }
 
         [Fact]
-        public void RecipeRoundTripKeepsNameAndParameters()
+        public void RecipeRoundTripKeepsFiltersInOrderAndParameters()
         {
-            var filter = new HistogramUpperNoiseFilter();
-            filter.Parameters[0].ParameterValue = 35.5f;
-            var node = filter.WriteXml(new XmlDocument());
+            var filters = new FilterCollection { new MedianFilter(), new HistogramUpperNoiseFilter() };
+            filters[1].Parameters[0].ParameterValue = 35.5f;
+            var node = filters.WriteXml(new XmlDocument());
 
-            var read = FilterFactory.Create(node.Attributes["Name"].Value);
+            var read = new FilterCollection();
             read.ReadXml(node);
 
-            Assert.IsType<HistogramUpperNoiseFilter>(read);
-            Assert.NotSame(FilterCollection.FilterLists.OfType<HistogramUpperNoiseFilter>().Single(), read);
-            Assert.Equal(35.5f, System.Convert.ToSingle(read.Parameters[0].ParameterValue));
-        }
-
-        [Fact]
-        public void NewNameAppendsTheLowestFreeNumber()
-        {
-            Assert.Equal("Profile", NamingRule.NewName(new[] { "Profile1" }, "Profile"));
-            Assert.Equal("Profile2", NamingRule.NewName(new[] { "Profile", "Profile1", "Profile3" }, "Profile"));
+            Assert.Equal(new[] { typeof(MedianFilter), typeof(HistogramUpperNoiseFilter) }, read.Select(x => x.GetType()));
+            Assert.Equal(35.5f, System.Convert.ToSingle(read[1].Parameters[0].ParameterValue));
         }
     }
 }

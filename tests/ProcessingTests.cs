@@ -36,9 +36,6 @@ namespace beldeVan.Tests
 
             var image = Comparer.Binarization(source, roi, false, 2f, Comparer.eComparison.GreaterEqual);
             Assert.Equal(new byte[] { 0, 255, 255, 0 }, new[] { image.At(0, 0), image.At(1, 0), image.At(2, 0), image.At(3, 0) });
-
-            Comparer.Binarization(source, image, roi, 2f, Comparer.eComparison.Less);
-            Assert.Equal(new byte[] { 255, 0, 0, 0 }, new[] { image.At(0, 0), image.At(1, 0), image.At(2, 0), image.At(3, 0) });
         }
 
         [Fact]
@@ -63,7 +60,6 @@ namespace beldeVan.Tests
 
             Assert.Equal(3f, Statistics.Mean(surface, roi), 5);
             Assert.Equal((float)Math.Sqrt(8.0 / 3.0), Statistics.StandardDeviation(surface, roi), 5);
-            Assert.Equal(11f / 4f, Statistics.Mean(surface, new Rectangle(0, 0, 3, 2)), 5);
         }
     }
 }

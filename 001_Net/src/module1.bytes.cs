@@ -4,19 +4,19 @@ using System.Text;
 
 internal partial class Module1
 {
-	private const string SurfaceHead = "SURF";
+	private const string K_SURFACE_HEAD = "SURF";
 
-	private const int SurfaceVersion = 2;
+	private const int K_SURFACE_VERSION = 2;
 
 	internal static Next.Net.Surface CreateSurfaceFromBytes(byte[] bytes)
 	{
 		using (BinaryReader binaryReader = new BinaryReader(new MemoryStream(bytes, false)))
 		{
-			if (bytes.Length >= 4 && Encoding.ASCII.GetString(bytes, 0, 4).Equals(SurfaceHead))
+			if (bytes.Length >= 4 && Encoding.ASCII.GetString(bytes, 0, 4).Equals(K_SURFACE_HEAD))
 			{
 				binaryReader.ReadBytes(4);
 				int version = binaryReader.ReadInt32();
-				if (version != SurfaceVersion)
+				if (version != K_SURFACE_VERSION)
 				{
 					throw new IOException("Unsupported surface version " + version);
 				}
@@ -26,11 +26,6 @@ internal partial class Module1
 			double resolutionX = binaryReader.ReadDouble();
 			double resolutionY = binaryReader.ReadDouble();
 			double resolutionZ = binaryReader.ReadDouble();
-			long count = (long)width * height;
-			if (width < 0 || height < 0 || count * 5 > bytes.Length - binaryReader.BaseStream.Position)
-			{
-				throw new EndOfStreamException("Invalid surface size " + width + " x " + height);
-			}
 			Next.Net.Surface surface = new Next.Net.Surface(width, height);
 			surface.ResolutionX = resolutionX;
 			surface.ResolutionY = resolutionY;
@@ -52,8 +47,8 @@ internal partial class Module1
 		{
 			if (!forceLegacy)
 			{
-				binaryWriter.Write(Encoding.ASCII.GetBytes(SurfaceHead));
-				binaryWriter.Write(SurfaceVersion);
+				binaryWriter.Write(Encoding.ASCII.GetBytes(K_SURFACE_HEAD));
+				binaryWriter.Write(K_SURFACE_VERSION);
 			}
 			binaryWriter.Write(surface.Width);
 			binaryWriter.Write(surface.Height);

@@ -1,9 +1,8 @@
 namespace Next.Net.Win32Messages
 {
-    using global::System;
     using global::System.Windows;
 
-    public class Win32MessageOwner : IDisposable
+    public class Win32MessageOwner
     {
         public Win32MessageOwner(Window window)
         {
@@ -11,12 +10,6 @@ namespace Next.Net.Win32Messages
         }
 
         public Window Owner { get; private set; }
-
-        public void Dispose()
-        {
-            Dispose(true);
-            GC.SuppressFinalize(this);
-        }
 
         protected virtual void Dispose(bool disposing)
         {

@@ -29,36 +29,30 @@ namespace DevExpress.Xpf.Charts
 
     public class DiagramCoordinates
     {
-        public DiagramCoordinates(double numericArgument, double numericValue)
+        public DiagramCoordinates(double numericArgument)
         {
             NumericArgument = numericArgument;
-            NumericValue = numericValue;
         }
 
         public double NumericArgument { get; private set; }
-
-        public double NumericValue { get; private set; }
     }
 
     public class XYDiagram2D
     {
         private readonly Rect _plotArea;
-        private readonly double _minArgument, _maxArgument, _minValue, _maxValue;
+        private readonly double _minArgument, _maxArgument;
 
-        public XYDiagram2D(Rect plotArea, double minArgument, double maxArgument, double minValue, double maxValue)
+        public XYDiagram2D(Rect plotArea, double minArgument, double maxArgument)
         {
             _plotArea = plotArea;
             _minArgument = minArgument;
             _maxArgument = maxArgument;
-            _minValue = minValue;
-            _maxValue = maxValue;
         }
 
         public DiagramCoordinates PointToDiagram(Point point)
         {
             return new DiagramCoordinates(
-                _minArgument + (point.X - _plotArea.Left) / _plotArea.Width * (_maxArgument - _minArgument),
-                _maxValue - (point.Y - _plotArea.Top) / _plotArea.Height * (_maxValue - _minValue));
+                _minArgument + (point.X - _plotArea.Left) / _plotArea.Width * (_maxArgument - _minArgument));
         }
     }
 }

@@ -179,7 +179,7 @@ namespace beldeVan.CommonControls
             if (Method != null && _behaviors.TryGetValue(Method.GetType(), out SeriesBehaviorBase behavior))
             {
                 behavior.Raise<THandler>(Method, new SeriesViewerEventArgs(hitInfo, e.MouseDevice,
-                    new XYDiagram2D(_plotArea, _minX, _maxX, _minY, _maxY), position));
+                    new XYDiagram2D(_plotArea, _minX, _maxX), position));
             }
 
             return hitInfo;

@@ -227,10 +227,6 @@ namespace Next.Net
 
         private int _Index(int x, int y)
         {
-            if (x < 0 || x >= _width || y < 0 || y >= _height)
-            {
-                throw new ArgumentOutOfRangeException(x < 0 || x >= _width ? nameof(x) : nameof(y));
-            }
             return y * _width + x;
         }
     }

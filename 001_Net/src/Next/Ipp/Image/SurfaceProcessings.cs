@@ -5,7 +5,7 @@ namespace Next.Ipp.Image
 {
     public static class SurfaceProcessings
     {
-        private const byte Masked = 255;
+        private const byte K_MASKED = 255;
 
         // Masked in either → masked in dst.
         public static unsafe void Mask_Add(MaskData* src, MaskData* srcDst, Rect roi)
@@ -19,7 +19,7 @@ namespace Next.Ipp.Image
                 {
                     if (s[x] != 0)
                     {
-                        d[x] = Masked;
+                        d[x] = K_MASKED;
                     }
                 }
             }
@@ -134,13 +134,6 @@ namespace Next.Ipp.Image
                     }
                 }
             }
-            if (count == 0)
-            {
-                mean = double.NaN;
-                stdDev = double.NaN;
-                return;
-            }
-
             mean = sum / count;
             double squares = 0.0;
             for (int y = r.Y; y < r.Y + r.Height; y++)

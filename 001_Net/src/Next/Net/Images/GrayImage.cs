@@ -53,10 +53,6 @@ namespace Next.Net.Images
 
         public byte At(int x, int y)
         {
-            if (x < 0 || x >= _width || y < 0 || y >= _height)
-            {
-                throw new ArgumentOutOfRangeException(x < 0 || x >= _width ? nameof(x) : nameof(y));
-            }
             return _pixels[y * _width + x];
         }
     }

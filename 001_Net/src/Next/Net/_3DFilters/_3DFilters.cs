@@ -5,8 +5,8 @@ namespace Next.Net._3DFilters
 {
     public static class _3DFilters
     {
-        private const byte Masked = 255;
-        private const int HistogramBins = 100;
+        private const byte K_MASKED = 255;
+        private const int K_HISTOGRAM_BINS = 100;
 
         // dst mask = the inverse of the src mask.
         public static unsafe void ReverseImages(MaskData* src, MaskData* dst, Rect roi)
@@ -18,7 +18,7 @@ namespace Next.Net._3DFilters
                 byte* d = dst->Data + y * dst->Width;
                 for (int x = r.X; x < r.X + r.Width; x++)
                 {
-                    d[x] = s[x] != 0 ? (byte)0 : Masked;
+                    d[x] = s[x] != 0 ? (byte)0 : K_MASKED;
                 }
             }
         }
@@ -142,7 +142,7 @@ namespace Next.Net._3DFilters
         {
             Rect r = _Copy(src, srcMask, dst, dstMask, roi);
             float[] heights = _Heights(dst, dstMask, r);
-            float[] window = new float[Math.Max(kernelWidth, 1) * Math.Max(kernelHeight, 1)];
+            float[] window = new float[kernelWidth * kernelHeight];
             for (int y = 0; y < r.Height; y++)
             {
                 _Span(y, kernelHeight, r.Height, out int top, out int bottom);
@@ -175,7 +175,7 @@ namespace Next.Net._3DFilters
         private static unsafe void _HistogramNoise(ZMapData* src, MaskData* srcMask, ZMapData* dst, MaskData* dstMask, Rect roi, float upperScan, float lowerScan, float threshold, bool fromTop)
         {
             Rect r = _Copy(src, srcMask, dst, dstMask, roi);
-            long[] bins = new long[HistogramBins];
+            long[] bins = new long[K_HISTOGRAM_BINS];
             for (int y = r.Y; y < r.Y + r.Height; y++)
             {
                 for (int x = r.X; x < r.X + r.Width; x++)
@@ -194,10 +194,10 @@ namespace Next.Net._3DFilters
                 largest = Math.Max(largest, count);
             }
 
-            bool[] noise = new bool[HistogramBins];
-            for (int i = 0; i < HistogramBins; i++)
+            bool[] noise = new bool[K_HISTOGRAM_BINS];
+            for (int i = 0; i < K_HISTOGRAM_BINS; i++)
             {
-                int bin = fromTop ? HistogramBins - 1 - i : i;
+                int bin = fromTop ? K_HISTOGRAM_BINS - 1 - i : i;
                 if (bins[bin] >= threshold * largest)
                 {
                     break;
@@ -212,7 +212,7 @@ namespace Next.Net._3DFilters
                     int bin = _Bin(dst->Data[y * dst->Width + x], dstMask->Data[y * dstMask->Width + x], upperScan, lowerScan);
                     if (bin >= 0 && noise[bin])
                     {
-                        dstMask->Data[y * dstMask->Width + x] = Masked;
+                        dstMask->Data[y * dstMask->Width + x] = K_MASKED;
                     }
                 }
             }
@@ -228,7 +228,7 @@ namespace Next.Net._3DFilters
             {
                 return 0;
             }
-            return Math.Min((int)((z - lowerScan) / ((double)upperScan - lowerScan) * HistogramBins), HistogramBins - 1);
+            return Math.Min((int)((z - lowerScan) / ((double)upperScan - lowerScan) * K_HISTOGRAM_BINS), K_HISTOGRAM_BINS - 1);
         }
 
         private static unsafe void _WindowMean(ZMapData* src, MaskData* srcMask, ZMapData* dst, MaskData* dstMask, Rect roi, int kernelWidth, int kernelHeight, bool highPass)
@@ -271,7 +271,6 @@ namespace Next.Net._3DFilters
 
         private static void _Span(int center, int kernel, int length, out int first, out int last)
         {
-            kernel = Math.Max(kernel, 1);
             first = Math.Max(center - kernel / 2, 0);
             last = Math.Min(center - kernel / 2 + kernel - 1, length - 1);
         }
