@@ -121,8 +121,8 @@ namespace ViewModel.Geometry2D
             await Task.Run(() =>
             {
                 PointSeries profile = new PointSeries();
-                IEnumerable<int> rangeY = Enumerable.Range(0, Surface.Height - 1);
-                IEnumerable<int> rangeX = Enumerable.Range(0, Surface.Width - 1);
+                IEnumerable<int> rangeY = Enumerable.Range(0, Surface.Height);
+                IEnumerable<int> rangeX = Enumerable.Range(0, Surface.Width);
                 foreach (var indexY in rangeY)
                 {
                     foreach (int indexX in rangeX)

@@ -94,6 +94,8 @@ namespace ViewModel.Profiles.Methods {
             base.ReadXml(node);
             _start = SelectedSeries.FirstOrDefault();
             _end = SelectedSeries.LastOrDefault();
+            _ratio0 = InRangeValue(Series.IndexOf(_start) / (double)Series.Count, 0, 1);
+            _ratio1 = InRangeValue(Series.IndexOf(_end) / (double)Series.Count, 0, 1);
             Compute();
 
             OnPropertyChanged("Start");
