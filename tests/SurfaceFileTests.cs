@@ -1,4 +1,5 @@
 using System.IO;
+using System.Reflection;
 using System.Text;
 using Next.Net;
 using Xunit;
@@ -65,6 +66,15 @@ namespace beldeVan.Tests
         public void OpenOfMissingFileIsNull()
         {
             Assert.Null(Surface.Open(Path.Combine(Path.GetTempPath(), Path.GetRandomFileName() + ".surf")));
+        }
+
+        [Fact]
+        public void SaveToAMissingFolderFails()
+        {
+            var save = typeof(Surface).Assembly.GetType("Module1").GetMethod("SaveSurface", BindingFlags.NonPublic | BindingFlags.Static);
+            var path = Path.Combine(Path.GetTempPath(), Path.GetRandomFileName(), "a.surf");
+            var error = Assert.Throws<TargetInvocationException>(() => save.Invoke(null, new object[] { Surface.FromStream(_SurfBytes(false)), path, false }));
+            Assert.IsType<DirectoryNotFoundException>(error.InnerException);
         }
     }
 }

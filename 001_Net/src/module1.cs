@@ -37,13 +37,13 @@ internal partial class Module1
 		Next.Net.Surface obj = null;
 		try
 		{
-			FileStream fileStream = new FileStream(filePath, FileMode.Open, FileAccess.Read);
-			MemoryStream memoryStream = new MemoryStream();
-			fileStream.CopyTo(memoryStream);
-			memoryStream.Seek(0L, SeekOrigin.Begin);
-			obj = CreateSurfaceFromBytes(memoryStream.ToArray());
-			memoryStream.Close();
-			fileStream.Close();
+			using (FileStream fileStream = new FileStream(filePath, FileMode.Open, FileAccess.Read))
+			using (MemoryStream memoryStream = new MemoryStream())
+			{
+				fileStream.CopyTo(memoryStream);
+				memoryStream.Seek(0L, SeekOrigin.Begin);
+				obj = CreateSurfaceFromBytes(memoryStream.ToArray());
+			}
 		}
 		catch (ObjectDisposedException ex)
 		{
@@ -77,19 +77,10 @@ internal partial class Module1
 
 	internal static void WriteSurfaceFile(Next.Net.Surface surface, string filePath, [MarshalAs(UnmanagedType.U1)] bool forceLegacy)
 	{
-		try
+		using (FileStream fileStream = new FileStream(filePath, FileMode.Create))
+		using (BinaryWriter binaryWriter = new BinaryWriter(fileStream))
 		{
-			FileStream fileStream = new FileStream(filePath, FileMode.Create);
-			BinaryWriter binaryWriter = new BinaryWriter(fileStream);
 			binaryWriter.Write(GetSurfaceBytes(surface, forceLegacy));
-			binaryWriter.Close();
-			fileStream.Close();
-		}
-		catch (ObjectDisposedException)
-		{
-		}
-		catch (IOException)
-		{
 		}
 	}
 }
