@@ -322,7 +322,7 @@ namespace beldeVan.Commons
                 throw new Exception("Null ex");
             }
 
-            _sfd.InitialDirectory = exSheet.WorkSheet.FilePath;
+            _sfd.InitialDirectory = Path.GetDirectoryName(exSheet.WorkSheet.FilePath);
             if (_sfd.ShowDialog() == true)
             {
                 exSheet.WorkSheet.FilePath = _sfd.FileName;
@@ -535,7 +535,7 @@ namespace beldeVan.Commons
             public static string ToHashString(XmlNode node)
             {
                 var byteXml = Encoding.UTF8.GetBytes(node.OuterXml);
-                return Convert.ToBase64String(SHA256.Create().ComputeHash(byteXml));
+                return Convert.ToBase64String(SHA256.HashData(byteXml));
             }
 
             #endregion
@@ -609,7 +609,7 @@ namespace beldeVan.Commons
 
                 var hash = result.CurrentHash;
 
-                result.OriginHash = Path.GetExtension(filePath).Equals(K_SURFACE_EXTENSION) ? string.Empty : hash;
+                result.OriginHash = Path.GetExtension(filePath).ToLower().Equals(K_SURFACE_EXTENSION) ? string.Empty : hash;
                 result.LastHash = hash;
 
                 return result;
@@ -691,7 +691,7 @@ namespace beldeVan.Commons
                 }
 
                 WorkSheet worksheet = null;
-                var extension = Path.GetExtension(filePath);
+                var extension = Path.GetExtension(filePath).ToLower();
                 if (extension.Equals(K_SURFACE_EXTENSION))
                 {
                     worksheet = WorkSheet.Create(Path.GetFileNameWithoutExtension(filePath),

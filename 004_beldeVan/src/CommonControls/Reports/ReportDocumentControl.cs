@@ -138,7 +138,7 @@ namespace beldeVan.CommonControls.Reports
         private void ReportDocumentControl_DataContextChanged(object sender, DependencyPropertyChangedEventArgs e)
         {
             var work = (WorkSheet)this.DataContext;
-            if (work != null)
+            if (work != null && _flowDocument != null)
             {
                 RemoveItems();
 
@@ -168,6 +168,7 @@ namespace beldeVan.CommonControls.Reports
             _flowDocument.PageHeight = K_A4_HEIGHT_PIXEL * K_96DPI;
             _flowDocument.PageWidth = K_A4_WIDTH_PIXEL * K_96DPI;
             _flowDocument.ColumnWidth = _flowDocument.PageWidth;
+            ReportDocumentControl_DataContextChanged(this, default(DependencyPropertyChangedEventArgs));
 
             PrintCommand = new Command(x =>
             {

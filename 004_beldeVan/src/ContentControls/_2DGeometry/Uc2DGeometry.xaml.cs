@@ -66,7 +66,7 @@ namespace beldeVan.ContentControls._2DGeometry
             if ((sender as ListBox).Items.Count == 0)
                 return;
 
-            if ((sender as ListBox).SelectedItem != null)
+            if ((sender as ListBox).SelectedItem != null || !(sender as ListBox).Items.Contains(SelectedItem))
             {
                 SelectedItem = (sender as ListBox).SelectedItem as Geometry2DViewModel;
             }
@@ -104,7 +104,7 @@ namespace beldeVan.ContentControls._2DGeometry
 
             var collection = geometryListBox.ItemsSource as Geometry2DCollection;
 
-            if (collection.Count() == 0)
+            if (collection == null || collection.Count() == 0)
             {
                 var yesoNoWindow = new YesNoWindow("Alert", "There are no calculated results.", MessageBoxButton.OK);
                 yesoNoWindow.ShowDialog();
@@ -129,7 +129,7 @@ namespace beldeVan.ContentControls._2DGeometry
 
             if (sfd.ShowDialog() == true)
             {
-                var ex = System.IO.Path.GetExtension(sfd.FileName);
+                var ex = System.IO.Path.GetExtension(sfd.FileName).ToLower();
 
                 if (ex == ".xlsx")
                 {
@@ -151,7 +151,7 @@ namespace beldeVan.ContentControls._2DGeometry
 
                 using (var csvFile = new StreamWriter(sfd.FileName))
                 {
-                    csvFile.WriteLine("Type,Distance, Area, Radius, Circumference ,Round,Height,Width, Ra, Rp, Rv, Rq, Rz");
+                    csvFile.WriteLine("Type,Distance, Area, Radius, Circumference ,Round,Height,Width, Ra, Rp, Rv, Rq, Rz, Length1, Length2, Length3");
 
                     foreach (var grp in grps)
                     {
@@ -252,15 +252,16 @@ namespace beldeVan.ContentControls._2DGeometry
 
             foreach (var item in items)
             {
-                csvFile.WriteLine((item.GeometryResult as GeometryTriangleResultModel).Area.ToString() + "," +
-                                  (item.GeometryResult as GeometryTriangleResultModel).Length[0].ToString() + "," +
-                                  (item.GeometryResult as GeometryTriangleResultModel).Length[1].ToString() + "," +
-                                  (item.GeometryResult as GeometryTriangleResultModel).Length[2].ToString() + "," +
+                csvFile.WriteLine("Triangle, ," +
+                                  (item.GeometryResult as GeometryTriangleResultModel).Area.ToString() + ",,,,,," +
                                   item.GeometryResult.Roughness.Ra.ToString() + "," +
                                   item.GeometryResult.Roughness.Rp.ToString() + "," +
                                   item.GeometryResult.Roughness.Rv.ToString() + "," +
                                   item.GeometryResult.Roughness.Rq.ToString() + "," +
-                                  item.GeometryResult.Roughness.Rz.ToString());
+                                  item.GeometryResult.Roughness.Rz.ToString() + "," +
+                                  (item.GeometryResult as GeometryTriangleResultModel).Length[0].ToString() + "," +
+                                  (item.GeometryResult as GeometryTriangleResultModel).Length[1].ToString() + "," +
+                                  (item.GeometryResult as GeometryTriangleResultModel).Length[2].ToString());
 
             }
 
@@ -271,9 +272,10 @@ namespace beldeVan.ContentControls._2DGeometry
 
         private void Geometry_WriteExcel(Geometry2DCollection collection, Microsoft.Win32.SaveFileDialog sfd)
         {
+            Microsoft.Office.Interop.Excel.Application excelapp = null;
             try
             {
-                var excelapp = new Microsoft.Office.Interop.Excel.Application();
+                excelapp = new Microsoft.Office.Interop.Excel.Application();
 
                 excelapp.DisplayAlerts = false; //경고 메시지 끄기 
 
@@ -328,6 +330,7 @@ namespace beldeVan.ContentControls._2DGeometry
             }
             catch (Exception ex)
             {
+                excelapp?.Quit();
 
                 var yesoNoWindow = new YesNoWindow("Save Excel Error", ex.Message, MessageBoxButton.OK);
                 yesoNoWindow.ShowDialog();

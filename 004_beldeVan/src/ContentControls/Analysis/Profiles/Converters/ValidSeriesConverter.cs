@@ -16,10 +16,14 @@ namespace beldeVan.ContentControls.Analysis.Profiles.Converters
         {
             var series = value as ISeries;
             var profilePoints = new ObservableCollection<IProfilePoint>();
+            if (series == null)
+            {
+                return profilePoints;
+            }
 
             foreach (var point in (IEnumerable<ProfilePoint>)series)
             {
-                var newPoint = new ProfilePoint();
+                var newPoint = new ProfilePoint { X = point.X, Y = point.Y };
                 profilePoints.Add(newPoint);
             }
 
