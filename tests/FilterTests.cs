@@ -125,12 +125,28 @@ namespace beldeVan.Tests
             var filters = new FilterCollection { new MedianFilter(), new HistogramUpperNoiseFilter() };
             filters[1].Parameters[0].ParameterValue = 35.5f;
             var node = filters.WriteXml(new XmlDocument());
+            var unknown = node.OwnerDocument.CreateElement("Parameter");
+            unknown.SetAttribute("ParameterName", "Unknown");
+            unknown.SetAttribute("ParameterValue", "1");
+            node.ChildNodes[1].FirstChild.AppendChild(unknown);
 
             var read = new FilterCollection();
             read.ReadXml(node);
 
             Assert.Equal(new[] { typeof(MedianFilter), typeof(HistogramUpperNoiseFilter) }, read.Select(x => x.GetType()));
             Assert.Equal(35.5f, System.Convert.ToSingle(read[1].Parameters[0].ParameterValue));
+        }
+
+        [Fact]
+        public void CloneKeepsChangedParameters()
+        {
+            var filter = new HistogramUpperNoiseFilter();
+            filter.Parameters[0].ParameterValue = 35.5f;
+
+            var clone = filter.Clone();
+            filter.Parameters[0].ParameterValue = 20f;
+
+            Assert.Equal(35.5f, System.Convert.ToSingle(clone.Parameters[0].ParameterValue));
         }
     }
 }

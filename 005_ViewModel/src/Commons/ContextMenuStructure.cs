@@ -22,7 +22,7 @@ namespace ViewModel.Commons
         /// <summary>
         /// GUID Class 객체 생성자
         /// </summary>
-        public GUIDContainItem() : this(new System.Guid()) { }
+        public GUIDContainItem() : this(System.Guid.NewGuid()) { }
         /// <summary>
         /// GUID Class 객체 생성자
         /// </summary>

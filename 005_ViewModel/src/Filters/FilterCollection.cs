@@ -114,14 +114,22 @@ namespace ViewModel.Filters
             var result = openFileDialog.ShowDialog();
             if (result == true)
             {
-                workSheet.Filters.Clear();
-                string xmlText;
-                using (StreamReader sr = new StreamReader(openFileDialog.FileName, Encoding.UTF8))
-                {
-                    xmlText = sr.ReadToEnd();
-                }
                 XmlDocument doc = new XmlDocument();
-                doc.LoadXml(xmlText);
+                try
+                {
+                    string xmlText;
+                    using (StreamReader sr = new StreamReader(openFileDialog.FileName, Encoding.UTF8))
+                    {
+                        xmlText = sr.ReadToEnd();
+                    }
+                    doc.LoadXml(xmlText);
+                }
+                catch (Exception ex)
+                {
+                    MessageBox.Show("Fail read file : " + ex.Message);
+                    return;
+                }
+                workSheet.Filters.Clear();
                 workSheet.ReadXml(doc.DocumentElement);
             }
         }

@@ -87,7 +87,7 @@ namespace ViewModel.Filters
                 var param = new FilterParameter(item.Attributes[0].Value, item.Attributes[1].Value);
                 var original = this.Where(m => m.ParameterName == param.ParameterName).FirstOrDefault();
 
-                original.ParameterValue = param.ParameterValue;
+                if (original != null) original.ParameterValue = param.ParameterValue;
             }
         }
 

@@ -41,7 +41,9 @@ namespace ViewModel.Filters
         /// <returns>생성 된 필터 복제본</returns>
         public FilterViewModel Clone()
         {
-            return Activator.CreateInstance(this.GetType()) as FilterViewModel;
+            var clone = Activator.CreateInstance(this.GetType()) as FilterViewModel;
+            clone.Parameters = Parameters.Clone() as FilterParameterCollection;
+            return clone;
         }
 
         /// <summary>

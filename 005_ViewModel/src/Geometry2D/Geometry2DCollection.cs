@@ -31,7 +31,7 @@ namespace ViewModel.Geometry2D
 
         private void _CollectionChanged(object o, NotifyCollectionChangedEventArgs e)
         {
-            if (e.Action == NotifyCollectionChangedAction.Add)
+            if (e.Action == NotifyCollectionChangedAction.Add || e.Action == NotifyCollectionChangedAction.Replace)
             {
                 foreach (var x in e.NewItems) (x as Geometry2DViewModel).Surface = Surface;
             }

@@ -79,7 +79,7 @@ namespace ViewModel.Geometry2D
                     if (!tShape.Geometry.IsEmpty())
                     {
                         GeometryResult = GeometryParser.CreateGeometryResult(Surface, tShape) as GeometryTriangleResultModel;
-                        Task.Run(() => ShapeInRangePoints(tShape));
+                        ShapeInRangePoints(tShape);
                     }
                 }
                 else if (Shape is EllipseShape)
@@ -88,7 +88,7 @@ namespace ViewModel.Geometry2D
                     if (!eShape.Geometry.IsEmpty())
                     {
                         GeometryResult = GeometryParser.CreateGeometryResult(Surface, eShape) as GeometryEllipseResultModel;
-                        Task.Run(() => ShapeInRangePoints(eShape));
+                        ShapeInRangePoints(eShape);
                     }
                 }
                 else if (Shape is RectangleShape)
@@ -97,7 +97,7 @@ namespace ViewModel.Geometry2D
                     if (!rShape.Geometry.IsEmpty())
                     {
                         GeometryResult = GeometryParser.CreateGeometryResult(Surface, rShape) as GeometryRectangleResultModel;
-                        Task.Run(() => ShapeInRangePoints(rShape));
+                        ShapeInRangePoints(rShape);
                     }
                 }
                 else if (Shape is LineShape)
@@ -113,11 +113,12 @@ namespace ViewModel.Geometry2D
                     }
                 }
                 Thread.Sleep(1);
-                IsDone = true;
+                IsDone = !(Shape is TriangleShape || Shape is EllipseShape || Shape is RectangleShape);
             }
         }
         private async Task ShapeInRangePoints(ShapeBase _shape)
         {
+            var result = GeometryResult;
             await Task.Run(() =>
             {
                 PointSeries profile = new PointSeries();
@@ -155,10 +156,10 @@ namespace ViewModel.Geometry2D
                     }
                 }
 
-                _roughness.Series = profile;
-                GeometryResult.Roughness = _roughness;
+                result.Roughness = new RoughnessViewModel() { Series = profile };
             }
             ).ConfigureAwait(false);
+            if (result == GeometryResult) IsDone = true;
         }
         private bool GetRectangleRangePoint(RectangleShape shape, DrawingControls.Point checkPoint)
         {
@@ -192,7 +193,7 @@ namespace ViewModel.Geometry2D
             double t1 = TriangleArea(checkPoint.X, checkPoint.Y, points[1].X, points[1].Y, points[2].X, points[2].Y);
             double t2 = TriangleArea(points[0].X, points[0].Y, checkPoint.X, checkPoint.Y, points[2].X, points[2].Y);
             double t3 = TriangleArea(points[0].X, points[0].Y, points[1].X, points[1].Y, checkPoint.X, checkPoint.Y);
-            return all == t1 + t2 + t3;
+            return Math.Abs(all - (t1 + t2 + t3)) <= all * 1e-9;
         }
         private double TriangleArea(double x1, double y1, double x2, double y2, double x3, double y3)
         {

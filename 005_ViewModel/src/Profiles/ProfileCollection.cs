@@ -185,6 +185,12 @@ namespace ViewModel.Profiles
         }
         #endregion
 
+        protected override void ClearItems()
+        {
+            while (Count > 0)
+                RemoveAt(0);
+        }
+
         public ProfileCollection()
         {
             CollectionChanged += _CollectionChanged;
@@ -224,6 +230,23 @@ namespace ViewModel.Profiles
 
             if (result == true)
             {
+                System.Xml.XmlDocument doc = new System.Xml.XmlDocument();
+                try
+                {
+                    string parse;
+                    using (System.IO.StreamReader sr = new System.IO.StreamReader(ofd.FileName, System.Text.Encoding.UTF8))
+                    {
+                        parse = sr.ReadToEnd();
+                    }
+
+                    doc.LoadXml(parse);
+                }
+                catch (Exception ex)
+                {
+                    MessageBox.Show("Fail read file : " + ex.Message);
+                    return;
+                }
+
                 if (workSheet.Profiles.Count > 0)
                 {
                     for (int i = 0, count = workSheet.Profiles.Count; i < count; ++i)
@@ -232,14 +255,6 @@ namespace ViewModel.Profiles
                     }
                 }
 
-                string parse;
-                using (System.IO.StreamReader sr = new System.IO.StreamReader(ofd.FileName, System.Text.Encoding.UTF8))
-                {
-                    parse = sr.ReadToEnd();
-                }
-
-                System.Xml.XmlDocument doc = new System.Xml.XmlDocument();
-                doc.LoadXml(parse);
                 workSheet.ReadXml(doc.DocumentElement);
             }
         }

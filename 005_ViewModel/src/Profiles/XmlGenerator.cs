@@ -2,6 +2,7 @@ using Next.Net.WPF.Controls.DrawingControls.Shapes.Ellipses;
 using Next.Net.WPF.Controls.DrawingControls.Shapes.Lines;
 using Next.Net.WPF.Controls.DrawingControls.Shapes.Rectangles;
 using System;
+using System.Globalization;
 using System.Linq;
 using System.Xml;
 using ViewModel.Profiles.Methods;
@@ -22,24 +23,24 @@ namespace ViewModel.Profiles
                 strType = geometry.GetType().Name.ToString();
                 if (geometry is System.Windows.Media.LineGeometry)
                 {
-                    string startX = (Math.Floor((geometry as System.Windows.Media.LineGeometry).StartPoint.X) / (surface.Width - 1) * 100.0).ToString();
-                    string startY = (Math.Floor((geometry as System.Windows.Media.LineGeometry).StartPoint.Y) / (surface.Height - 1) * 100.0).ToString();
+                    string startX = (Math.Floor((geometry as System.Windows.Media.LineGeometry).StartPoint.X) / (surface.Width - 1) * 100.0).ToString(CultureInfo.InvariantCulture);
+                    string startY = (Math.Floor((geometry as System.Windows.Media.LineGeometry).StartPoint.Y) / (surface.Height - 1) * 100.0).ToString(CultureInfo.InvariantCulture);
                     (root as XmlElement).SetAttribute("Start", startX + "," + startY);
 
-                    string endX = (Math.Floor((geometry as System.Windows.Media.LineGeometry).EndPoint.X) / (surface.Width - 1) * 100.0).ToString();
-                    string endY = (Math.Floor((geometry as System.Windows.Media.LineGeometry).EndPoint.Y) / (surface.Height - 1) * 100.0).ToString();
+                    string endX = (Math.Floor((geometry as System.Windows.Media.LineGeometry).EndPoint.X) / (surface.Width - 1) * 100.0).ToString(CultureInfo.InvariantCulture);
+                    string endY = (Math.Floor((geometry as System.Windows.Media.LineGeometry).EndPoint.Y) / (surface.Height - 1) * 100.0).ToString(CultureInfo.InvariantCulture);
                     (root as XmlElement).SetAttribute("End", endX + "," + endY);
                 }
                 else if (geometry is System.Windows.Media.EllipseGeometry)
                 {
                     // 원의 중심
-                    string centerX = (Math.Floor((geometry as System.Windows.Media.EllipseGeometry).Center.X) / (surface.Width - 1) * 100.0).ToString();
-                    string centerY = (Math.Floor((geometry as System.Windows.Media.EllipseGeometry).Center.Y) / (surface.Height - 1) * 100.0).ToString();
+                    string centerX = (Math.Floor((geometry as System.Windows.Media.EllipseGeometry).Center.X) / (surface.Width - 1) * 100.0).ToString(CultureInfo.InvariantCulture);
+                    string centerY = (Math.Floor((geometry as System.Windows.Media.EllipseGeometry).Center.Y) / (surface.Height - 1) * 100.0).ToString(CultureInfo.InvariantCulture);
                     (root as XmlElement).SetAttribute("Center", centerX + "," + centerY);
 
                     // Radius
-                    string sRadiusX = (geometry as System.Windows.Media.EllipseGeometry).RadiusX.ToString();
-                    string sRadiusY = (geometry as System.Windows.Media.EllipseGeometry).RadiusY.ToString();
+                    string sRadiusX = (geometry as System.Windows.Media.EllipseGeometry).RadiusX.ToString(CultureInfo.InvariantCulture);
+                    string sRadiusY = (geometry as System.Windows.Media.EllipseGeometry).RadiusY.ToString(CultureInfo.InvariantCulture);
                     (root as XmlElement).SetAttribute("Radius", sRadiusX + "," + sRadiusY);
                 }
             }
@@ -102,8 +103,8 @@ namespace ViewModel.Profiles
             // 가져온 Center의 X, Y와 전체 surface의 크기의 비율로 계산
             string[] strPointArr = strPoint.Split(',');
 
-            resultPoint.X = Math.Round((Convert.ToDouble(strPointArr[0]) * (surface.Width - 1) / 100.0));
-            resultPoint.Y = Math.Round((Convert.ToDouble(strPointArr[1]) * (surface.Height - 1) / 100.0));
+            resultPoint.X = Math.Round((Convert.ToDouble(strPointArr[0], CultureInfo.InvariantCulture) * (surface.Width - 1) / 100.0));
+            resultPoint.Y = Math.Round((Convert.ToDouble(strPointArr[1], CultureInfo.InvariantCulture) * (surface.Height - 1) / 100.0));
 
             return resultPoint;
         }

@@ -39,6 +39,12 @@ namespace ViewModel.WorkSheets
             CollectionChanged += WorkSheetCollection_CollectionChanged;
         }
 
+        protected override void ClearItems()
+        {
+            while (Count > 0)
+                RemoveAt(0);
+        }
+
         #region Properties
         public WorkSheet SelectedWorkSheet
         {
@@ -122,7 +128,7 @@ namespace ViewModel.WorkSheets
             try
             {
                 // 파일 유무, 포멧확인
-                if (forced == false && (Path.GetExtension(filePath).Equals(K_EXTENSION) == false))
+                if (forced == false && (Path.GetExtension(filePath).ToLower().Equals(K_EXTENSION) == false))
                 {
                     throw new Exception("No worksheet file format");
                 }
@@ -149,7 +155,7 @@ namespace ViewModel.WorkSheets
                 var newWorkSheet = new WorkSheet(surface)
                 {
                     // 워크시트 파일에 대한 경로 설정
-                    FilePath = Path.GetExtension(filePath).Equals(K_EXTENSION) ? filePath : String.Empty,
+                    FilePath = Path.GetExtension(filePath).ToLower().Equals(K_EXTENSION) ? filePath : String.Empty,
                     Name = Path.GetFileNameWithoutExtension(filePath)
                 };
 
@@ -166,7 +172,9 @@ namespace ViewModel.WorkSheets
 
         public static void Save(WorkSheet worksheet, String filePath)
         {
-            var stream = Surface.ToStream(worksheet.Surface, true);
+            var stream = Path.GetExtension(filePath).ToLower().Equals(K_EXTENSION)
+                ? Surface.ToStream(worksheet.OriginalSurface, true).Concat(Encoding.ASCII.GetBytes("Split" + worksheet.ToXmlDocument().OuterXml)).ToArray()
+                : Surface.ToStream(worksheet.Surface, true);
 
             using (var fileStream = new FileStream(filePath, FileMode.Create, FileAccess.Write))
             {
@@ -176,7 +184,9 @@ namespace ViewModel.WorkSheets
 
         public static void SaveAs(WorkSheet worksheet, string filePath)
         {
-            var stream = Surface.ToStream(worksheet.Surface, true);
+            var stream = Path.GetExtension(filePath).ToLower().Equals(K_EXTENSION)
+                ? Surface.ToStream(worksheet.OriginalSurface, true).Concat(Encoding.ASCII.GetBytes("Split" + worksheet.ToXmlDocument().OuterXml)).ToArray()
+                : Surface.ToStream(worksheet.Surface, true);
 
             using (var fileStream = new FileStream(filePath, FileMode.Create, FileAccess.Write))
             {
@@ -323,7 +333,7 @@ namespace ViewModel.WorkSheets
                             writer.WriteLine("");
                         }
 
-                        writer.Write(zmap);
+                        writer.Write(zmap.ToString(System.Globalization.CultureInfo.InvariantCulture));
                         writer.Write(",");
 
                         count++;
@@ -350,18 +360,26 @@ namespace ViewModel.WorkSheets
 
             if (openDialog.ShowDialog() == true)
             {
+                XmlDocument xmlDoc = new XmlDocument();
+                try
+                {
+                    string xmlFile;
+                    using (StreamReader streamReader = new StreamReader(openDialog.FileName, Encoding.UTF8))
+                    {
+                        xmlFile = streamReader.ReadToEnd();
+                    }
+                    xmlDoc.LoadXml(xmlFile);
+                }
+                catch (Exception ex)
+                {
+                    System.Windows.MessageBox.Show("Fail read file : " + ex.Message);
+                    return;
+                }
+
                 this.Filters.Clear();
 
                 while (this.Profiles.Count > 0)
                     this.Profiles.RemoveAt(0);
-
-                string xmlFile;
-                using (StreamReader streamReader = new StreamReader(openDialog.FileName, Encoding.UTF8))
-                {
-                    xmlFile = streamReader.ReadToEnd();
-                }
-                XmlDocument xmlDoc = new XmlDocument();
-                xmlDoc.LoadXml(xmlFile);
 
                 ReadXml(xmlDoc.DocumentElement);
             }

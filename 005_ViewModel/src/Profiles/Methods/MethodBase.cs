@@ -65,7 +65,7 @@ namespace ViewModel.Profiles.Methods {
             var ratiosNode = node.ChildNodes[0];
             List<ProfilePoint> points = new List<ProfilePoint>();
             foreach (var node_p in ratiosNode.ChildNodes) {
-                var index = (int)(double.Parse((node_p as XmlNode).InnerText) * Series.Count);
+                var index = (int)Math.Round(double.Parse((node_p as XmlNode).InnerText) * Series.Count);
                 points.Add(Series[index]);
             }
 

@@ -108,6 +108,7 @@ namespace ViewModel.Profiles.Methods {
                 MethodBase method = null;
                 if (node.Attributes.GetNamedItem("Type").Value.ToString() == typeof(DistanceMethodViewModel).Name) method = new DistanceMethodViewModel();
                 else if (node.Attributes.GetNamedItem("Type").Value.ToString() == typeof(AreaMethodViewModel).Name) method = new AreaMethodViewModel();
+                else if (node.Attributes.GetNamedItem("Type").Value.ToString() == typeof(TiltCorrectionMethod).Name) method = new TiltCorrectionMethod();
 
                 if (method != null) {
                     this.Add(method);

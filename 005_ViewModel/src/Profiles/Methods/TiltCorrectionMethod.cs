@@ -40,7 +40,7 @@ namespace ViewModel.Profiles.Methods {
                         if (!Series[i].IsMask)
                             selectedPoints.Add(new Point(Series[i].X, Series[i].Y));
                     }
-                    _lineEquation = TiltCorrection.LinearLineFitting(selectedPoints);
+                    LineEquation = TiltCorrection.LinearLineFitting(selectedPoints);
 
                     var pList = Series.Where(p => !p.IsMask).Select(p => p.Y - _lineEquation.GetY(p.X)).ToList();
 

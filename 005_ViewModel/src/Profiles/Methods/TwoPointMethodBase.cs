@@ -98,6 +98,8 @@ namespace ViewModel.Profiles.Methods {
             _ratio1 = InRangeValue(Series.IndexOf(_end) / (double)Series.Count, 0, 1);
             Compute();
 
+            OnPropertyChanged("Ratio0");
+            OnPropertyChanged("Ratio1");
             OnPropertyChanged("Start");
             OnPropertyChanged("End");
         }

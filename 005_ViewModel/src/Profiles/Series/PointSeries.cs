@@ -86,7 +86,7 @@ namespace ViewModel.Profiles.Series {
                 try {
                     value = this.Where(x => !x.IsMask).Min(x => x.Y);
                 }
-                catch (ArgumentNullException) {
+                catch (InvalidOperationException) {
                 }
                 catch (Exception ex) { throw ex; }
                 return value;
@@ -99,7 +99,7 @@ namespace ViewModel.Profiles.Series {
                 try {
                     value = this.Where(x => !x.IsMask).Max(x => x.Y);
                 }
-                catch (ArgumentNullException) {
+                catch (InvalidOperationException) {
                 }
                 catch (Exception ex) { throw ex; }
                 return value;
@@ -110,12 +110,14 @@ namespace ViewModel.Profiles.Series {
             this.CollectionChanged += (o, e) => {
                 switch (e.Action) {
                     case System.Collections.Specialized.NotifyCollectionChangedAction.Add:
-                    case System.Collections.Specialized.NotifyCollectionChangedAction.Replace:
                         _NofityCollectionChangedAction(e.NewItems);
                         break;
 
+                    case System.Collections.Specialized.NotifyCollectionChangedAction.Replace:
                     case System.Collections.Specialized.NotifyCollectionChangedAction.Remove:
-                        _NofityCollectionChangedAction(e.OldItems);
+                        MaxPoint = null;
+                        MinPoint = null;
+                        _NofityCollectionChangedAction(this);
                         break;
 
                     case System.Collections.Specialized.NotifyCollectionChangedAction.Reset:
@@ -160,6 +162,7 @@ namespace ViewModel.Profiles.Series {
             var series = new PointSeries(this.Select(x => x.Clone() as ProfilePoint));
             series.MinPoint = this.MinPoint?.Clone() as ProfilePoint;
             series.MaxPoint = this.MaxPoint?.Clone() as ProfilePoint;
+            series.Surface = this.Surface;
             return series;
         }
     }
