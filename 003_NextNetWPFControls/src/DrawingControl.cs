@@ -117,10 +117,13 @@ namespace Next.Net.WPF.Controls
             {
                 ReleaseMouseCapture();
                 _drawingEndCheckTimer.Stop();
+                _drawingControl.MouseEventRelease();
                 if (IsAutoGeneration)
                 {
                     _RemoveItemFromItemsSource(ItemsSource, _drawingControl.Shape);
                 }
+                ShapeControls.Remove(_drawingControl);
+                _drawingControl = null;
             }
         }
         internal static bool _IsMouseMoveOutOfControl(DependencyObject d, Point mousePosition)
@@ -193,6 +196,11 @@ namespace Next.Net.WPF.Controls
                 position.Y < 0 || position.Y >= image.PixelHeight)
             {
                 return Color.FromArgb(0, 0, 0, 0);
+            }
+
+            if (image.Format != PixelFormats.Bgra32)
+            {
+                image = new FormatConvertedBitmap(image, PixelFormats.Bgra32, null, 0);
             }
 
             byte[] pixels = new byte[4];
@@ -268,12 +276,12 @@ namespace Next.Net.WPF.Controls
             {
                 itemType = collection.GetType();
                 bool isGenericType = itemType.IsGenericType;
-                while (!isGenericType)
+                while (!isGenericType && itemType.BaseType != null)
                 {
                     itemType = itemType.BaseType;
                     isGenericType = itemType.IsGenericType;
                 }
-                itemType = itemType.GetGenericArguments()[0];
+                itemType = isGenericType ? itemType.GetGenericArguments()[0] : typeof(IVisibleShape);
             }
             return itemType;
         }
@@ -305,6 +313,7 @@ namespace Next.Net.WPF.Controls
                 if (oldItemsSource is INotifyCollectionChanged notifySource)
                 {
                     notifySource.CollectionChanged -= control._ItemsSourceCollectionChanged;
+                    foreach (var item in oldItemsSource.OfType<INotifyPropertyChanged>()) item.PropertyChanged -= control._ItemPropertyChanged;
                 }
             }
             {
@@ -332,7 +341,7 @@ namespace Next.Net.WPF.Controls
                     _UpdateItemsSource(e.NewItems, ShapeMemberPath);
                     break;
                 case NotifyCollectionChangedAction.Reset:
-                    _ClearItemsSource(e.OldItems, ShapeMemberPath);
+                    _ClearItemsSource(e.OldItems ?? ShapeControls.Select(x => x.Shape).Except(_ItemsSourceToVisibleShapes(ItemsSource, ShapeMemberPath)).ToList(), ShapeMemberPath);
                     break;
                 case NotifyCollectionChangedAction.Move:
                 default:
@@ -343,6 +352,7 @@ namespace Next.Net.WPF.Controls
         {
             if (e.PropertyName == ShapeMemberPath)
             {
+                _ClearItemsSource(ShapeControls.Select(x => x.Shape).Except(_ItemsSourceToVisibleShapes(ItemsSource, ShapeMemberPath)).ToList(), ShapeMemberPath);
                 _UpdateItemsSource(new[] { sender }, ShapeMemberPath);
             }
         }

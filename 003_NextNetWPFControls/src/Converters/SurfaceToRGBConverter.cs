@@ -16,7 +16,7 @@ namespace Next.Net.WPF.Controls.Converters
             if (surface == null)
                 return null;
 
-            if( targetType.Equals( typeof( BitmapSource ) ) )
+            if( targetType.IsAssignableFrom( typeof( BitmapSource ) ) )
             {
                 return surface.ToRGB();
             }

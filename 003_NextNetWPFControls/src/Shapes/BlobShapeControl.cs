@@ -62,6 +62,7 @@ namespace Next.Net.WPF.Controls.Shapes
            : base( blobShape )
         {
             Shape = blobShape;
+            Fill = blobShape.Fill as SolidColorBrush;
             _InitWriteableBitmap(blobShape.Bound);
         }
 
@@ -77,6 +78,7 @@ namespace Next.Net.WPF.Controls.Shapes
             int height = (int)this.BlobShape.Bound.Height;
             if ((int)width <= 0 || (int)height <= 0)
             {
+                _bitmap = null;
                 return;
             }
 
@@ -99,7 +101,7 @@ namespace Next.Net.WPF.Controls.Shapes
             int left = (int)bound.Left;
             int top = (int)bound.Top;
 
-            Color fillColor = Fill == null ? Color.FromArgb(0, 0, 0, 0) : Fill.Color;
+            Color fillColor = Fill == null ? Color.FromArgb(0, 0, 0, 0) : Color.FromArgb((byte)(Fill.Color.A * Fill.Opacity), Fill.Color.R, Fill.Color.G, Fill.Color.B);
 
             foreach (Point pt in points)
             {
@@ -107,7 +109,7 @@ namespace Next.Net.WPF.Controls.Shapes
                 _bitmapBackBuffer[index * 4] = fillColor.B;
                 _bitmapBackBuffer[index * 4 + 1] = fillColor.G;
                 _bitmapBackBuffer[index * 4 + 2] = fillColor.R;
-                _bitmapBackBuffer[index * 4 + 3] = 255;
+                _bitmapBackBuffer[index * 4 + 3] = fillColor.A;
             }
 
             bitmap.WritePixels(new Int32Rect(0, 0, pixelWidth, pixelHeight), _bitmapBackBuffer, _bitmapStide, 0);
@@ -119,6 +121,7 @@ namespace Next.Net.WPF.Controls.Shapes
         {
 
             base.OnRender(drawingContext);
+            _InitWriteableBitmap(BlobShape.Bound);
 
             if (_bitmap != null && _bitmapBackBuffer != null)
             {

@@ -28,7 +28,7 @@ namespace Next.Net.WPF.Controls.Shapes
                 }
 
                 Owner.MouseLeftButtonDown += Draw_MouseLeftButtonDown;
-                Owner.MouseLeftButtonDown += Draw_MouseLeftButtonUp;
+                Owner.MouseLeftButtonUp += Draw_MouseLeftButtonUp;
                 Owner.MouseMove += Draw_MouseMove;
                 Owner.MouseRightButtonUp += Draw_MouseRightButtonUp;
 

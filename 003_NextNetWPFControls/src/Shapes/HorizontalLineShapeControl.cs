@@ -139,7 +139,7 @@ namespace Next.Net.WPF.Controls.Shapes
             try
             {
                 RenderHorizontalLineShape.Start = new DrawPoint(0, position.Y);
-                RenderHorizontalLineShape.End = new DrawPoint(Owner == null ? 0 : Owner.Width - 1, position.Y);
+                RenderHorizontalLineShape.End = new DrawPoint(Owner == null ? 0 : Owner.ActualWidth - 1, position.Y);
                 HorizontalLine.Start = RenderHorizontalLineShape.Start;
                 HorizontalLine.End = RenderHorizontalLineShape.End;
             }

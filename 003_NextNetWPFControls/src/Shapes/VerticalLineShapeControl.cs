@@ -68,10 +68,10 @@ namespace Next.Net.WPF.Controls.Shapes
             try
             {
                 VerticalLineShape.Start = new Next.Net.WPF.Controls.DrawingControls.Point(mousePosition.X, 0);
-                VerticalLineShape.End = new Next.Net.WPF.Controls.DrawingControls.Point(mousePosition.X, Owner == null ? 0 : Owner.Height - 1);
+                VerticalLineShape.End = new Next.Net.WPF.Controls.DrawingControls.Point(mousePosition.X, Owner == null ? 0 : Owner.ActualHeight - 1);
 
                 VerticalLine.Start = new Next.Net.WPF.Controls.DrawingControls.Point(mousePosition.X, 0);
-                VerticalLine.End = new Next.Net.WPF.Controls.DrawingControls.Point(mousePosition.X, Owner == null ? 0 : Owner.Height - 1);
+                VerticalLine.End = new Next.Net.WPF.Controls.DrawingControls.Point(mousePosition.X, Owner == null ? 0 : Owner.ActualHeight - 1);
             }
             catch (Exception) { }
         }

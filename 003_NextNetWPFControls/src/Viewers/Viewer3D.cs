@@ -73,7 +73,7 @@ namespace Next.Net.WPF.Controls.Viewers
             _renderTimer.Interval = TimeSpan.FromMilliseconds(1.0);
             _renderTimer.Tick += (o, e) =>
             {
-                _glHandle.Background = (Background as SolidColorBrush).Color;
+                _glHandle.Background = (Background as SolidColorBrush)?.Color ?? _glHandle.Background;
                 GlImage = _glHandle.Update();
             };
             Loaded += (o, e) => _renderTimer.Start();
@@ -91,7 +91,7 @@ namespace Next.Net.WPF.Controls.Viewers
         {
             get
             {
-                return GetValue(SurfaceProperty) as Surface;
+                return _surface;
             }
             set
             {

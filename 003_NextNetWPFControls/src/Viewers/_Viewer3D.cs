@@ -163,6 +163,7 @@ namespace Next.Net.WPF.Controls.Viewers
             _mainAmbientLight = Template.FindName("MainAbientLight", this) as AmbientLight;
             _mainDirectionLight = Template.FindName("MainDirectionLight", this) as DirectionalLight;
             _mainGeometryModel3D = Template.FindName("MainGeometryModel3D", this) as GeometryModel3D;
+            Surface = _surface;
             base.OnApplyTemplate();
         }
 
@@ -181,10 +182,12 @@ namespace Next.Net.WPF.Controls.Viewers
             set
             {
                 _surface = value;
+                if (_mainGeometryModel3D == null) return;
                 //눼쉔분쟁돨MeshGeometry3도節넥
                 _mainGeometryModel3D.Geometry = _GenerateMesh(_surface);
                 _mainGeometryModel3D.Material = _frontMaterial;
                 _mainGeometryModel3D.BackMaterial = _backMaterial;
+                if (ContentBound.IsEmpty) return;
                 //쐤촦샀돨Camera蘭離離춤分瀝뇜꼩균듐
                 _camera.Position = new Point3D(ContentBound.SizeX + 1, ContentBound.SizeY + 1, ContentBound.SizeZ + 1);
                 //쐤촦직숑鑒렴蕎
@@ -235,8 +238,10 @@ namespace Next.Net.WPF.Controls.Viewers
                     Point3D W0H1 = new Point3D(w * sizeX, (h + 1) * sizeY, zMap[(h + 1) * width + w]);
                     Point3D W1H1 = new Point3D((w + 1) * sizeX, (h + 1) * sizeY, zMap[(h + 1) * width + (w + 1)]);
 
-                    _AddTriangle(mesh, W0H0, W0H1, W1H1);
-                    _AddTriangle(mesh, W0H0, W1H1, W1H0);
+                    if (mask[h * width + w] == 0 && mask[(h + 1) * width + w] == 0 && mask[(h + 1) * width + (w + 1)] == 0)
+                        _AddTriangle(mesh, W0H0, W0H1, W1H1);
+                    if (mask[h * width + w] == 0 && mask[(h + 1) * width + (w + 1)] == 0 && mask[h * width + (w + 1)] == 0)
+                        _AddTriangle(mesh, W0H0, W1H1, W1H0);
                 }
             }
             return mesh;

@@ -158,6 +158,10 @@ namespace Next.Net.WPF.Controls.Shapes.Lines
                         RenderLineShape.End = new Point(p);
                     }
                 }
+                else if (e.LeftButton == System.Windows.Input.MouseButtonState.Released)
+                {
+                    _isStartClipped = _isEndClipped = false;
+                }
             };
         }
         public LineShapeControl() : this(new LineShape())

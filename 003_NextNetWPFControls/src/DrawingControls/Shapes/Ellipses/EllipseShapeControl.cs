@@ -90,6 +90,11 @@ namespace Next.Net.WPF.Controls.DrawingControls.Shapes.Ellipses
                         }
                     }
                 }
+                else if (e.LeftButton == MouseButtonState.Released)
+                {
+                    _isCenterClipped = false;
+                    _isRadiusClipped = false;
+                }
             };
         }
 

@@ -117,12 +117,12 @@ namespace Next.Net.WPF.Controls.DrawingControls.Shapes.Polygons
                     }
 
 
-                    // 강제 초기화 for Debug
-                    if (e.LeftButton == System.Windows.Input.MouseButtonState.Released)
-                    {
-                        _isFirstClipped = _isSecondClipped = _isThirdClipped = false;
-                    }
                     Triangle.DrawGeometry();
+                }
+                // 강제 초기화 for Debug
+                else if (e.LeftButton == System.Windows.Input.MouseButtonState.Released)
+                {
+                    _isFirstClipped = _isSecondClipped = _isThirdClipped = false;
                 }
                 
             };

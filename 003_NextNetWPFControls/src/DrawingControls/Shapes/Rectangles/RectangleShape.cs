@@ -12,6 +12,7 @@ namespace Next.Net.WPF.Controls.DrawingControls.Shapes.Rectangles
             set
             {
                 this._startPoint = value;
+                Geometry = new RectangleGeometry(new Rect(StartPoint, EndPoint));
                 OnPropertyChanged("StartPoint");
 
             }
