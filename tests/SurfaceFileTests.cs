@@ -71,7 +71,7 @@ namespace beldeVan.Tests
         [Fact]
         public void SaveToAMissingFolderFails()
         {
-            var save = typeof(Surface).Assembly.GetType("Module1").GetMethod("SaveSurface", BindingFlags.NonPublic | BindingFlags.Static);
+            var save = typeof(Surface).Assembly.GetType("SurfaceFile").GetMethod("SaveSurface", BindingFlags.NonPublic | BindingFlags.Static);
             var path = Path.Combine(Path.GetTempPath(), Path.GetRandomFileName(), "a.surf");
             var error = Assert.Throws<TargetInvocationException>(() => save.Invoke(null, new object[] { Surface.FromStream(_SurfBytes(false)), path, false }));
             Assert.IsType<DirectoryNotFoundException>(error.InnerException);

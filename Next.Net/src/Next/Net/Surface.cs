@@ -171,17 +171,17 @@ namespace Next.Net
 
         public static Surface Open(string path)
         {
-            return Module1.LoadSurface(path);
+            return SurfaceFile.LoadSurface(path);
         }
 
         public static Surface FromStream(byte[] bytes)
         {
-            return Module1.CreateSurfaceFromBytes(bytes);
+            return SurfaceFile.CreateSurfaceFromBytes(bytes);
         }
 
         public static byte[] ToStream(Surface surface, bool forceLegacy)
         {
-            return Module1.GetSurfaceBytes(surface, forceLegacy);
+            return SurfaceFile.GetSurfaceBytes(surface, forceLegacy);
         }
 
         public BitmapSource ToRGB()

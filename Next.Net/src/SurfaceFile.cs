@@ -1,31 +1,30 @@
 using System;
 using System.Diagnostics;
 using System.IO;
-using System.Runtime.InteropServices;
 using Next.Net;
 
-internal partial class Module1
+internal partial class SurfaceFile
 {
 	internal static Next.Net.eSurfaceExtensions GetSurfaceExtension(string fileName)
 	{
-		string obj = Path.GetExtension(fileName).ToLower();
-		if (obj.Equals(".surf"))
+		string extension = Path.GetExtension(fileName).ToLower();
+		if (extension.Equals(".surf"))
 		{
 			return Next.Net.eSurfaceExtensions.Surf;
 		}
-		if (obj.Equals(".sur"))
+		if (extension.Equals(".sur"))
 		{
 			return Next.Net.eSurfaceExtensions.Sur;
 		}
-		if (obj.Equals(".csv"))
+		if (extension.Equals(".csv"))
 		{
 			return Next.Net.eSurfaceExtensions.Csv;
 		}
-		if (obj.Equals(".ply"))
+		if (extension.Equals(".ply"))
 		{
 			return Next.Net.eSurfaceExtensions.Ply;
 		}
-		if (obj.Equals(".obj"))
+		if (extension.Equals(".obj"))
 		{
 			return Next.Net.eSurfaceExtensions.Obj;
 		}
@@ -34,7 +33,7 @@ internal partial class Module1
 
 	internal static Next.Net.Surface LoadSurface(string filePath)
 	{
-		Next.Net.Surface obj = null;
+		Next.Net.Surface surface = null;
 		try
 		{
 			using (FileStream fileStream = new FileStream(filePath, FileMode.Open, FileAccess.Read))
@@ -42,21 +41,21 @@ internal partial class Module1
 			{
 				fileStream.CopyTo(memoryStream);
 				memoryStream.Seek(0L, SeekOrigin.Begin);
-				obj = CreateSurfaceFromBytes(memoryStream.ToArray());
+				surface = CreateSurfaceFromBytes(memoryStream.ToArray());
 			}
 		}
 		catch (ObjectDisposedException ex)
 		{
 			Debug.WriteLine(ex.Message);
 		}
-		catch (IOException ex2)
+		catch (IOException ex)
 		{
-			Debug.WriteLine(ex2.Message);
+			Debug.WriteLine(ex.Message);
 		}
-		return obj;
+		return surface;
 	}
 
-	internal static void SaveSurface(Next.Net.Surface surface, string filePath, [MarshalAs(UnmanagedType.U1)] bool forceLegacy)
+	internal static void SaveSurface(Next.Net.Surface surface, string filePath, bool forceLegacy)
 	{
 		eSurfaceExtensions extension = GetSurfaceExtension(filePath);
 		switch (extension)
@@ -75,7 +74,7 @@ internal partial class Module1
 		throw new NotImplementedException();
 	}
 
-	internal static void WriteSurfaceFile(Next.Net.Surface surface, string filePath, [MarshalAs(UnmanagedType.U1)] bool forceLegacy)
+	internal static void WriteSurfaceFile(Next.Net.Surface surface, string filePath, bool forceLegacy)
 	{
 		using (FileStream fileStream = new FileStream(filePath, FileMode.Create))
 		using (BinaryWriter binaryWriter = new BinaryWriter(fileStream))

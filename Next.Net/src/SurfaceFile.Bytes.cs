@@ -1,8 +1,7 @@
 using System.IO;
-using System.Runtime.InteropServices;
 using System.Text;
 
-internal partial class Module1
+internal partial class SurfaceFile
 {
 	private const string K_SURFACE_HEAD = "SURF";
 
@@ -40,7 +39,7 @@ internal partial class Module1
 		}
 	}
 
-	internal static byte[] GetSurfaceBytes(Next.Net.Surface surface, [MarshalAs(UnmanagedType.U1)] bool forceLegacy)
+	internal static byte[] GetSurfaceBytes(Next.Net.Surface surface, bool forceLegacy)
 	{
 		MemoryStream memoryStream = new MemoryStream();
 		using (BinaryWriter binaryWriter = new BinaryWriter(memoryStream))
