@@ -8,15 +8,13 @@ namespace Next.Net.Surfaces
         public static unsafe void LinearFillIn(Surface surface, Rectangle roi)
         {
             Rect rect = ARUtilFuncs.Net.Conv_Rectangle_To_Rect(roi);
-            MaskData* dpSrcDst = surface._Mask();
-            SurfaceProcessings.LinearFillIn(surface._ZMap(), dpSrcDst, rect);
+            SurfaceProcessings.LinearFillIn(surface._ZMap(), surface._Mask(), rect);
         }
 
         public static unsafe void FarinFill(Surface surface, Rectangle roi)
         {
             Rect rect = ARUtilFuncs.Net.Conv_Rectangle_To_Rect(roi);
-            MaskData* dpSrcDst = surface._Mask();
-            SurfaceProcessings.FarinFill(surface._ZMap(), dpSrcDst, rect);
+            SurfaceProcessings.FarinFill(surface._ZMap(), surface._Mask(), rect);
         }
     }
 }

@@ -7,19 +7,12 @@ namespace Next.Net.Surfaces.Processings
     {
         public static unsafe void Add(Surface src, Surface srcDst, Rectangle roi)
         {
-            Rect rect_mask_CPU = ARUtilFuncs.Net.Conv_Rectangle_To_Rect(roi);
-            MaskData* dpSrcDstMark = srcDst._Mask();
-            MaskData* dpSrcMark = src._Mask();
-            SurfaceProcessings.Mask_Add(dpSrcMark, dpSrcDstMark, rect_mask_CPU);
+            Rect rect = ARUtilFuncs.Net.Conv_Rectangle_To_Rect(roi);
+            SurfaceProcessings.Mask_Add(src._Mask(), srcDst._Mask(), rect);
 
-            Rect rect_ds = ARUtilFuncs.Net.Conv_Rectangle_To_Rect(roi);
-            MaskData* dpMarkDst = srcDst._Mask();
-            ZMapData* dsDstValue = srcDst._ZMap();
-            SurfaceProcessings.DsArith_Add(src._ZMap(), dsDstValue, dpMarkDst, rect_ds);
+            SurfaceProcessings.DsArith_Add(src._ZMap(), srcDst._ZMap(), srcDst._Mask(), rect);
 
-            Rect rect_markSet = ARUtilFuncs.Net.Conv_Rectangle_To_Rect(roi);
-            MaskData* dpDstMark2 = srcDst._Mask();
-            SurfaceProcessings.Mask_SetValue(srcDst._ZMap(), dpDstMark2, 0.0F, rect_markSet);
+            SurfaceProcessings.Mask_SetValue(srcDst._ZMap(), srcDst._Mask(), 0.0F, rect);
         }
     }
 }

@@ -2,7 +2,6 @@ using Next.Ipp.Image;
 using Next.Net.Images;
 using System.Collections.Generic;
 using System.Drawing;
-using System.Runtime.InteropServices;
 
 namespace Next.Net.Surfaces.Processings
 {
@@ -17,20 +16,18 @@ namespace Next.Net.Surfaces.Processings
             Greater
         }
 
-        public static unsafe GrayImage Binarization(Surface source, Rectangle roi, [MarshalAs(UnmanagedType.U1)] bool resize, float threshold, Comparer.eComparison comparison)
+        public static unsafe GrayImage Binarization(Surface source, Rectangle roi, bool resize, float threshold, Comparer.eComparison comparison)
         {
             GrayImage grayImage = new GrayImage(source.Size);
-            Rect src = ARUtilFuncs.Net.Conv_Rectangle_To_Rect(roi);
-            void* gray = grayImage._gray;
-            SurfaceProcessings.Binarization(source._ZMap(), (MaskData*)gray, src, threshold, (Next.Ipp.Image.eComparison)comparison);
+            Rect rect = ARUtilFuncs.Net.Conv_Rectangle_To_Rect(roi);
+            SurfaceProcessings.Binarization(source._ZMap(), grayImage._gray, rect, threshold, (Next.Ipp.Image.eComparison)comparison);
             return grayImage;
         }
 
         public static unsafe void Binarization(Surface source, GrayImage binary, Rectangle roi, float threshold, Comparer.eComparison comparison)
         {
-            Rect src = ARUtilFuncs.Net.Conv_Rectangle_To_Rect(roi);
-            void* gray = binary._gray;
-            SurfaceProcessings.Binarization(source._ZMap(), (MaskData*)gray, src, threshold, (Next.Ipp.Image.eComparison)comparison);
+            Rect rect = ARUtilFuncs.Net.Conv_Rectangle_To_Rect(roi);
+            SurfaceProcessings.Binarization(source._ZMap(), binary._gray, rect, threshold, (Next.Ipp.Image.eComparison)comparison);
         }
     }
 }

@@ -8,17 +8,14 @@ namespace Next.Net.Surfaces.Processings
         public static unsafe void Copy(Surface src, Surface dst, Rectangle roi)
         {
             Rect rect = ARUtilFuncs.Net.Conv_Rectangle_To_Rect(roi);
-            MaskData* dpDst = dst._Mask();
-            SurfaceProcessings.Mask_Copy(src._Mask(), dpDst, rect);
-            ZMapData* ds_ = dst._ZMap();
-            SurfaceProcessings.DsInit_Copy(src._ZMap(), ds_, rect);
+            SurfaceProcessings.Mask_Copy(src._Mask(), dst._Mask(), rect);
+            SurfaceProcessings.DsInit_Copy(src._ZMap(), dst._ZMap(), rect);
         }
 
-        public static unsafe void Fill(Surface src, float value, Rectangle roi)
+        public static unsafe void Fill(Surface surface, float value, Rectangle roi)
         {
             Rect rect = ARUtilFuncs.Net.Conv_Rectangle_To_Rect(roi);
-            MaskData* dpSrc = src._Mask();
-            SurfaceProcessings.Mask_SetValue(src._ZMap(), dpSrc, value, rect);
+            SurfaceProcessings.Mask_SetValue(surface._ZMap(), surface._Mask(), value, rect);
         }
     }
 }

@@ -8,8 +8,7 @@ namespace Next.Net.Surfaces.Processings
         public static unsafe MeanStdDev MeanAndStdDev(Surface surface, Rectangle roi)
         {
             Rect rect = ARUtilFuncs.Net.Conv_Rectangle_To_Rect(roi);
-            MaskData* dpSrc = surface._Mask();
-            SurfaceProcessings.ds_MeanStdDev(surface._ZMap(), dpSrc, rect, out double mean, out double stdDev);
+            SurfaceProcessings.ds_MeanStdDev(surface._ZMap(), surface._Mask(), rect, out double mean, out double stdDev);
             return new MeanStdDev(mean, stdDev);
         }
     }

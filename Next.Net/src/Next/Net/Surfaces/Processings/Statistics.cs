@@ -19,8 +19,7 @@ namespace Next.Net.Surfaces.Processings
         public static unsafe float Mean(Surface surface, Rectangle roi)
         {
             Rect rect = ARUtilFuncs.Net.Conv_Rectangle_To_Rect(roi);
-            MaskData* dpSrc = surface._Mask();
-            return SurfaceProcessings.ds_Mean(surface._ZMap(), dpSrc, rect);
+            return SurfaceProcessings.ds_Mean(surface._ZMap(), surface._Mask(), rect);
         }
 
         public static float StandardDeviation(Surface surface, Rectangle roi)
