@@ -3,7 +3,6 @@ namespace Next.Net.Win32Messages
     using global::System;
     using global::System.Windows;
     using global::System.Windows.Interop;
-    using global::System.Windows.Media;
     using global::System.Runtime.InteropServices;
 
     public class Win32MessageClient : Win32MessageOwner
@@ -18,25 +17,25 @@ namespace Next.Net.Win32Messages
             remove => _messageReceivedHandler = (MessageReceivedHandler)Delegate.Remove(_messageReceivedHandler, value);
         }
 
-        public void raise_MessageReceived(object @object, string message)
+        public void RaiseMessageReceived(object sender, string message)
         {
             if (_messageReceivedHandler != null)
             {
-                this._messageReceivedHandler(@object, message);
+                this._messageReceivedHandler(sender, message);
             }
         }
 
         public Win32MessageClient(Window window) : base(window)
         {
-            bool flag = false;
+            bool hookCreated = false;
             try
             {
                 this._hook = new HwndSourceHook(this.WndProc);
-                flag = true;
+                hookCreated = true;
             }
             finally
             {
-                if (!flag)
+                if (!hookCreated)
                 {
                     Dispose(true);
                 }
@@ -74,6 +73,6 @@ namespace Next.Net.Win32Messages
             return IntPtr.Zero;
         }
 
-        private HwndSource WindowSource => Owner == null ? null : (HwndSource)PresentationSource.FromVisual((Visual)Owner);
+        private HwndSource WindowSource => Owner == null ? null : (HwndSource)PresentationSource.FromVisual(Owner);
     }
 }
