@@ -94,8 +94,8 @@ namespace Next.Net.WPF.Controls
                 _drawingControl.BeginDraw();
             }
         }
-        public void Draw(string shapeKey) => Draw(ShapeFactory.Create(shapeKey) as IVisibleShape);
-        public void DrawLine() => Draw(ShapeFactory.Create("LineShape") as IVisibleShape);
+        public void Draw(string shapeKey) => Draw(ShapeFactory.Create(shapeKey));
+        public void DrawLine() => Draw(ShapeFactory.Create("LineShape"));
         static DrawingControl()
         {
             DefaultStyleKeyProperty.OverrideMetadata(typeof(DrawingControl), new FrameworkPropertyMetadata(typeof(DrawingControl)));
@@ -249,7 +249,7 @@ namespace Next.Net.WPF.Controls
             return shapes;
         }
 
-        private void _ClearItemsSource(IEnumerable itemsSource, string shapeMemberPath)
+        private void _RemoveItemsSourceControls(IEnumerable itemsSource, string shapeMemberPath)
         {
             foreach (var shape in _ItemsSourceToVisibleShapes(itemsSource, shapeMemberPath))
             {
@@ -257,7 +257,7 @@ namespace Next.Net.WPF.Controls
                 ShapeControls.Remove(control);
             }
         }
-        private void _UpdateItemsSource(IEnumerable itemsSource, string shapeMemberPath)
+        private void _AddItemsSourceControls(IEnumerable itemsSource, string shapeMemberPath)
         {
             foreach (var shape in _ItemsSourceToVisibleShapes(itemsSource, shapeMemberPath))
             {
@@ -309,7 +309,7 @@ namespace Next.Net.WPF.Controls
             var oldItemsSource = e.OldValue as IEnumerable;
             var newItemsSource = e.NewValue as IEnumerable;
             {
-                control._ClearItemsSource(oldItemsSource, control.ShapeMemberPath);
+                control._RemoveItemsSourceControls(oldItemsSource, control.ShapeMemberPath);
                 if (oldItemsSource is INotifyCollectionChanged notifySource)
                 {
                     notifySource.CollectionChanged -= control._ItemsSourceCollectionChanged;
@@ -317,7 +317,7 @@ namespace Next.Net.WPF.Controls
                 }
             }
             {
-                control._UpdateItemsSource(e.NewValue as IEnumerable, control.ShapeMemberPath);
+                control._AddItemsSourceControls(e.NewValue as IEnumerable, control.ShapeMemberPath);
                 if (newItemsSource is INotifyCollectionChanged notifySource)
                 {
                     notifySource.CollectionChanged += control._ItemsSourceCollectionChanged;
@@ -329,19 +329,19 @@ namespace Next.Net.WPF.Controls
             switch (e.Action)
             {
                 case NotifyCollectionChangedAction.Add:
-                    _UpdateItemsSource(e.NewItems, ShapeMemberPath);
+                    _AddItemsSourceControls(e.NewItems, ShapeMemberPath);
                     foreach (var item in e.NewItems.OfType<INotifyPropertyChanged>()) item.PropertyChanged += _ItemPropertyChanged;
                     break;
                 case NotifyCollectionChangedAction.Remove:
-                    _ClearItemsSource(e.OldItems, ShapeMemberPath);
+                    _RemoveItemsSourceControls(e.OldItems, ShapeMemberPath);
                     foreach (var item in e.OldItems.OfType<INotifyPropertyChanged>()) item.PropertyChanged -= _ItemPropertyChanged;
                     break;
                 case NotifyCollectionChangedAction.Replace:
-                    _ClearItemsSource(e.OldItems, ShapeMemberPath);
-                    _UpdateItemsSource(e.NewItems, ShapeMemberPath);
+                    _RemoveItemsSourceControls(e.OldItems, ShapeMemberPath);
+                    _AddItemsSourceControls(e.NewItems, ShapeMemberPath);
                     break;
                 case NotifyCollectionChangedAction.Reset:
-                    _ClearItemsSource(e.OldItems ?? ShapeControls.Select(x => x.Shape).Except(_ItemsSourceToVisibleShapes(ItemsSource, ShapeMemberPath)).ToList(), ShapeMemberPath);
+                    _RemoveItemsSourceControls(e.OldItems ?? ShapeControls.Select(x => x.Shape).Except(_ItemsSourceToVisibleShapes(ItemsSource, ShapeMemberPath)).ToList(), ShapeMemberPath);
                     break;
                 case NotifyCollectionChangedAction.Move:
                 default:
@@ -352,8 +352,8 @@ namespace Next.Net.WPF.Controls
         {
             if (e.PropertyName == ShapeMemberPath)
             {
-                _ClearItemsSource(ShapeControls.Select(x => x.Shape).Except(_ItemsSourceToVisibleShapes(ItemsSource, ShapeMemberPath)).ToList(), ShapeMemberPath);
-                _UpdateItemsSource(new[] { sender }, ShapeMemberPath);
+                _RemoveItemsSourceControls(ShapeControls.Select(x => x.Shape).Except(_ItemsSourceToVisibleShapes(ItemsSource, ShapeMemberPath)).ToList(), ShapeMemberPath);
+                _AddItemsSourceControls(new[] { sender }, ShapeMemberPath);
             }
         }
         public static readonly DependencyProperty ShapeMemberPathProperty = DependencyProperty.Register(
@@ -366,8 +366,8 @@ namespace Next.Net.WPF.Controls
         }
         private static void _ShapeMemberPathUpdatedCallback(DependencyObject d, DependencyPropertyChangedEventArgs e)
         {
-            (d as DrawingControl)._ClearItemsSource((d as DrawingControl).ItemsSource, e.OldValue as string);
-            (d as DrawingControl)._UpdateItemsSource((d as DrawingControl).ItemsSource, e.NewValue as string);
+            (d as DrawingControl)._RemoveItemsSourceControls((d as DrawingControl).ItemsSource, e.OldValue as string);
+            (d as DrawingControl)._AddItemsSourceControls((d as DrawingControl).ItemsSource, e.NewValue as string);
         }
         private static Collection<IVisibleShape> _CollectShapes(IEnumerable items, string shapeMemberPath)
         {
@@ -406,8 +406,7 @@ namespace Next.Net.WPF.Controls
         }
         private void ShapeControls_CollectionChanged(object sender, NotifyCollectionChangedEventArgs e)
         {
-            var action = e.Action;
-            switch (action)
+            switch (e.Action)
             {
                 case NotifyCollectionChangedAction.Add:
                     foreach (var item in e.NewItems)

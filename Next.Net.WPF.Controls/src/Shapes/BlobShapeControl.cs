@@ -71,23 +71,20 @@ namespace Next.Net.WPF.Controls.Shapes
         /// </summary>
         private void _InitWriteableBitmap(Rect bound)
         {
-            double imageLeft = this.BlobShape.Bound.Left;
-            double imageTop = this.BlobShape.Bound.Top;
-
             int width = (int)this.BlobShape.Bound.Width;
             int height = (int)this.BlobShape.Bound.Height;
-            if ((int)width <= 0 || (int)height <= 0)
+            if (width <= 0 || height <= 0)
             {
                 _bitmap = null;
                 return;
             }
 
 
-            _bitmapPixelWidth = (int)width + 1;
-            _bitmapPixelHeight = (int)height + 1;
-            _bitmapStide = ((int)_bitmapPixelWidth * _pixelFormatBgra32.BitsPerPixel + 7) / 8;
-            _bitmap = new WriteableBitmap((int)_bitmapPixelWidth, (int)_bitmapPixelHeight, 96, 96, _pixelFormatBgra32, null);
-            _bitmapBackBuffer = new byte[(int)_bitmapPixelWidth * (int)_bitmapPixelHeight * 4];
+            _bitmapPixelWidth = width + 1;
+            _bitmapPixelHeight = height + 1;
+            _bitmapStide = (_bitmapPixelWidth * _pixelFormatBgra32.BitsPerPixel + 7) / 8;
+            _bitmap = new WriteableBitmap(_bitmapPixelWidth, _bitmapPixelHeight, 96, 96, _pixelFormatBgra32, null);
+            _bitmapBackBuffer = new byte[_bitmapPixelWidth * _bitmapPixelHeight * 4];
 
         }
 

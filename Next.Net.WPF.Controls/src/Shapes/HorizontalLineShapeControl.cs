@@ -113,7 +113,6 @@ namespace Next.Net.WPF.Controls.Shapes
             {
                 if (DrawState == eDrawStates.End && e.LeftButton == MouseButtonState.Pressed && _isClipped)
                 {
-                    Rect shapeRect = new Rect(0, 0, Owner.ActualWidth, Owner.ActualHeight);
                     Point mousePos = e.GetPosition(Owner);
 
                     mousePos.X = mousePos.X < 0 ? 0 : mousePos.X > Owner.ActualWidth ? Owner.ActualWidth : mousePos.X;

@@ -125,7 +125,7 @@ namespace Next.Net.WPF.Controls.Shapes
         {
             return (VerticalLineShape)obj.GetValue(ShapeProperty);
         }
-        private static void SetVerticalLineProperty(DependencyObject obj, int value)
+        private static void SetVerticalLineProperty(DependencyObject obj, VerticalLineShape value)
         {
             obj.SetValue(ShapeProperty, value);
         }

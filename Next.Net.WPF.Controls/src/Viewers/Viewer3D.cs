@@ -58,7 +58,7 @@ namespace Next.Net.WPF.Controls.Viewers
             var bgBrush = GetValue(BackgroundProperty) as Brush;
             Background = bgBrush ?? Brushes.White;
 
-            _glHandle.Init((Color)(Background as SolidColorBrush).Color);
+            _glHandle.Init((Background as SolidColorBrush).Color);
             _glHandle.PolarDistance = 1000.0;
             _glHandle.CameraAngle = new Point3D(0.0, 0.0, 0.0);
             _glHandle.LightAngle = new Point3D()

@@ -97,9 +97,9 @@ namespace Next.Net.WPF.Controls.Viewers
         private void Viewport_MouseLeftButtonUp(object sender, MouseButtonEventArgs e)
         {
             _isMouseLeftDown = false;
-            var temp = e.GetPosition(_viewport3D);
-            _totalPosition.X = temp.X - _lastPosition.X;
-            _totalPosition.Y = temp.Y - _lastPosition.Y;
+            var position = e.GetPosition(_viewport3D);
+            _totalPosition.X = position.X - _lastPosition.X;
+            _totalPosition.Y = position.Y - _lastPosition.Y;
         }
 
         /// <summary>
@@ -109,13 +109,13 @@ namespace Next.Net.WPF.Controls.Viewers
         {
             if (!_isMouseLeftDown) return;
 
-            Point temp = e.GetPosition(_viewport3D);
+            Point position = e.GetPosition(_viewport3D);
 
-            double newX = temp.X - _lastPosition.X;
-            double newY = temp.Y - _lastPosition.Y;
-            this.Rotation = Math.Sqrt(newX * newX + newY * newY);
+            double deltaX = position.X - _lastPosition.X;
+            double deltaY = position.Y - _lastPosition.Y;
+            this.Rotation = Math.Sqrt(deltaX * deltaX + deltaY * deltaY);
 
-            this.AxisVector = new Vector3D(newY, 0, -newX);
+            this.AxisVector = new Vector3D(deltaY, 0, -deltaX);
         }
 
         /// <summary>

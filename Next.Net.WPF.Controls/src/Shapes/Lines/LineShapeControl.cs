@@ -141,7 +141,6 @@ namespace Next.Net.WPF.Controls.Shapes.Lines
                     e.LeftButton == System.Windows.Input.MouseButtonState.Pressed)
                 {
                     // 정상 범위 내로 좌표 보정
-                    Rect bound = new Rect(0, 0, Owner.ActualWidth, Owner.ActualHeight);
                     System.Windows.Point p = e.GetPosition(Owner);
                     double maxX = Owner.ActualWidth - 1;
                     double maxY = Owner.ActualHeight - 1;

@@ -109,20 +109,19 @@ namespace Next.Net.WPF.Controls.DrawingControls.Shapes.Ellipses
 
         private bool _EllipseInRangePoinsts(System.Windows.Point mousePoint)
         {
-            var result = false;
             var r = Math.Sqrt(Math.Pow(Math.Abs(RenderEllipse.Center.X - mousePoint.X), 2) +
                               Math.Pow(Math.Abs(RenderEllipse.Center.Y - mousePoint.Y), 2));
             for (int i = 0; i < 366; i++)
             {
-                var x = RenderEllipse.Center.X + Math.Floor(r * Math.Cos(i * (Math.PI / (double) 180)));
-                var y = RenderEllipse.Center.Y + Math.Floor(r * Math.Sin(i * (Math.PI / (double) 180)));
+                var x = RenderEllipse.Center.X + Math.Floor(r * Math.Cos(i * (Math.PI / 180)));
+                var y = RenderEllipse.Center.Y + Math.Floor(r * Math.Sin(i * (Math.PI / 180)));
                 if (x < 1 || y < 1 || x > Owner.ActualWidth - 1 || y > Owner.ActualHeight - 1)
                 {
-                    return result;
+                    return false;
                 }
             }
 
-            return result = true;
+            return true;
         }
 
 
