@@ -184,13 +184,13 @@ namespace ViewModel.Filters
         /// <returns></returns>
         public XmlNode WriteXml(XmlDocument doc)
         {
-            XmlNode WorkSheetNode = doc.CreateNode(XmlNodeType.Element, nameof(Filters), "");
-            (WorkSheetNode as XmlElement).SetAttribute("Count", Count.ToString());
+            XmlNode filtersNode = doc.CreateNode(XmlNodeType.Element, nameof(Filters), "");
+            (filtersNode as XmlElement).SetAttribute("Count", Count.ToString());
             foreach (var filter in this)
             {
-                WorkSheetNode.AppendChild(filter.WriteXml(doc));
+                filtersNode.AppendChild(filter.WriteXml(doc));
             }
-            return WorkSheetNode;
+            return filtersNode;
         }
         /// <summary>
         /// Recipe READ시 필터 부분 실행 

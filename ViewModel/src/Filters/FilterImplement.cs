@@ -59,7 +59,7 @@ namespace ViewModel.Filters
 
             public override void Do(Next.Net.Surface src, Next.Net.Surface dst)
             {
-                Next.Net._3DFilters._3DFilter.HistogramUpperNoise(src, dst, new System.Drawing.Rectangle(0, 0, src.Width, src.Height), src.Max, src.Min, (float)Convert.ToSingle(Parameters[0].ParameterValue) * 0.01f);
+                Next.Net._3DFilters._3DFilter.HistogramUpperNoise(src, dst, new System.Drawing.Rectangle(0, 0, src.Width, src.Height), src.Max, src.Min, Convert.ToSingle(Parameters[0].ParameterValue) * 0.01f);
             }
         }
         public class LowPassFilter : FilterViewModel

@@ -78,7 +78,7 @@ namespace ViewModel.Geometry2D
                     TriangleShape tShape = Shape as TriangleShape;
                     if (!tShape.Geometry.IsEmpty())
                     {
-                        GeometryResult = GeometryParser.CreateGeometryResult(Surface, tShape) as GeometryTriangleResultModel;
+                        GeometryResult = GeometryParser.CreateGeometryResult(Surface, tShape);
                         ShapeInRangePoints(tShape);
                     }
                 }
@@ -87,7 +87,7 @@ namespace ViewModel.Geometry2D
                     EllipseShape eShape = Shape as EllipseShape;
                     if (!eShape.Geometry.IsEmpty())
                     {
-                        GeometryResult = GeometryParser.CreateGeometryResult(Surface, eShape) as GeometryEllipseResultModel;
+                        GeometryResult = GeometryParser.CreateGeometryResult(Surface, eShape);
                         ShapeInRangePoints(eShape);
                     }
                 }
@@ -96,7 +96,7 @@ namespace ViewModel.Geometry2D
                     RectangleShape rShape = Shape as RectangleShape;
                     if (!rShape.Geometry.IsEmpty())
                     {
-                        GeometryResult = GeometryParser.CreateGeometryResult(Surface, rShape) as GeometryRectangleResultModel;
+                        GeometryResult = GeometryParser.CreateGeometryResult(Surface, rShape);
                         ShapeInRangePoints(rShape);
                     }
                 }
@@ -105,9 +105,8 @@ namespace ViewModel.Geometry2D
                     LineShape lShape = Shape as LineShape;
                     if (!lShape.Geometry.IsEmpty())
                     {
-                        GeometryResult = GeometryParser.CreateGeometryResult(Surface, lShape) as GeometryLineResultModel;
-                        List<System.Drawing.Point> points = null;
-                        points = GeometryParser.ParseLinePoints(lShape.Geometry as LineGeometry);
+                        GeometryResult = GeometryParser.CreateGeometryResult(Surface, lShape);
+                        List<System.Drawing.Point> points = GeometryParser.ParseLinePoints(lShape.Geometry as LineGeometry);
                         _roughness.Series = PointSeries.CreateProfile(Surface, points);
                         GeometryResult.Roughness = _roughness;
                     }
@@ -116,7 +115,7 @@ namespace ViewModel.Geometry2D
                 IsDone = !(Shape is TriangleShape || Shape is EllipseShape || Shape is RectangleShape);
             }
         }
-        private async Task ShapeInRangePoints(ShapeBase _shape)
+        private async Task ShapeInRangePoints(ShapeBase shape)
         {
             var result = GeometryResult;
             await Task.Run(() =>
@@ -130,17 +129,17 @@ namespace ViewModel.Geometry2D
                     {
                         DrawingControls.Point checkPoint = new DrawingControls.Point() { X = indexX, Y = indexY };
                         bool isRange = false;
-                        if (_shape is TriangleShape)
+                        if (shape is TriangleShape)
                         {
-                            isRange = GetTriangleInRangePoint((_shape as TriangleShape).Points, checkPoint);
+                            isRange = GetTriangleInRangePoint((shape as TriangleShape).Points, checkPoint);
                         }
-                        else if (_shape is EllipseShape)
+                        else if (shape is EllipseShape)
                         {
-                            isRange = GetEllipseInRangePoint(_shape as EllipseShape, checkPoint);
+                            isRange = GetEllipseInRangePoint(shape as EllipseShape, checkPoint);
                         }
-                        else if (_shape is RectangleShape)
+                        else if (shape is RectangleShape)
                         {
-                            isRange = GetRectangleRangePoint(_shape as RectangleShape, checkPoint);
+                            isRange = GetRectangleRangePoint(shape as RectangleShape, checkPoint);
                         }
                         if (isRange)
                         {

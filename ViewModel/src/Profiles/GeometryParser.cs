@@ -88,20 +88,20 @@ namespace ViewModel.Profiles
             return PointSeries.CreateProfile(surface, points);
         }
 
-        public static ViewModel.Geometry2D.GeometryResultBaseModel CreateGeometryResult(Surface _surface, Next.Net.WPF.Controls.Shapes.ShapeBase _shape)
+        public static ViewModel.Geometry2D.GeometryResultBaseModel CreateGeometryResult(Surface surface, Next.Net.WPF.Controls.Shapes.ShapeBase shape)
         {
             ViewModel.Geometry2D.GeometryResultBaseModel result = new ViewModel.Geometry2D.GeometryResultBaseModel();
 
             List<System.Drawing.Point> points = null;
 
-            if (_shape is Next.Net.WPF.Controls.DrawingControls.Shapes.Polygons.TriangleShape)
+            if (shape is Next.Net.WPF.Controls.DrawingControls.Shapes.Polygons.TriangleShape)
             {
-                var triangle = _shape as Next.Net.WPF.Controls.DrawingControls.Shapes.Polygons.TriangleShape;
-                var result2 = new ViewModel.Geometry2D.GeometryTriangleResultModel();
+                var triangle = shape as Next.Net.WPF.Controls.DrawingControls.Shapes.Polygons.TriangleShape;
+                var triangleResult = new ViewModel.Geometry2D.GeometryTriangleResultModel();
 
-                if (result2.Length == null)
+                if (triangleResult.Length == null)
                 {
-                    result2.Length = new System.Collections.ObjectModel.ObservableCollection<double>();
+                    triangleResult.Length = new System.Collections.ObjectModel.ObservableCollection<double>();
                 }
 
                 // 길이 계산
@@ -109,61 +109,61 @@ namespace ViewModel.Profiles
                 {
                     if (i == 2)
                     {
-                        points = PointGenerator.InLines((System.Windows.Point)triangle.Points[i], (System.Windows.Point)triangle.Points[0]);
+                        points = PointGenerator.InLines(triangle.Points[i], triangle.Points[0]);
                     }
                     else
                     {
-                        points = PointGenerator.InLines((System.Windows.Point)triangle.Points[i], (System.Windows.Point)triangle.Points[i + 1]);
+                        points = PointGenerator.InLines(triangle.Points[i], triangle.Points[i + 1]);
                     }
 
                     // 길이 값
-                    double towPointResult = ViewModel.Geometry2D.PointGeometry.GetTotalDistance(_surface, points);
-                    result2.Length.Add(towPointResult);
+                    double sideLength = ViewModel.Geometry2D.PointGeometry.GetTotalDistance(surface, points);
+                    triangleResult.Length.Add(sideLength);
                 }
 
                 // 면적 계산
-                double halfRound = (result2.Length[0] + result2.Length[1] + result2.Length[2]) / 2.0;
-                result2.Area = Math.Sqrt(Math.Max(0.0, halfRound * (halfRound - result2.Length[0]) * (halfRound - result2.Length[1]) * (halfRound - result2.Length[2])));
+                double halfRound = (triangleResult.Length[0] + triangleResult.Length[1] + triangleResult.Length[2]) / 2.0;
+                triangleResult.Area = Math.Sqrt(Math.Max(0.0, halfRound * (halfRound - triangleResult.Length[0]) * (halfRound - triangleResult.Length[1]) * (halfRound - triangleResult.Length[2])));
 
-                result = result2;
+                result = triangleResult;
             }
-            else if (_shape is Next.Net.WPF.Controls.DrawingControls.Shapes.Ellipses.EllipseShape)
+            else if (shape is Next.Net.WPF.Controls.DrawingControls.Shapes.Ellipses.EllipseShape)
             {
-                var ellipse = _shape as Next.Net.WPF.Controls.DrawingControls.Shapes.Ellipses.EllipseShape;
-                var result2 = new ViewModel.Geometry2D.GeometryEllipseResultModel();
+                var ellipse = shape as Next.Net.WPF.Controls.DrawingControls.Shapes.Ellipses.EllipseShape;
+                var ellipseResult = new ViewModel.Geometry2D.GeometryEllipseResultModel();
 
-                result2.Radius = Math.Sqrt(Math.Pow(Math.Abs(ellipse.Center.X - ellipse.RadiusPoint.X) * _surface.Resolution.X, 2) +
-                                                    Math.Pow(Math.Abs(ellipse.Center.Y - ellipse.RadiusPoint.Y) * _surface.Resolution.Y, 2));
-                result2.Area = Math.PI * Math.Pow(result2.Radius, 2);
-                result2.Circumference = Math.PI * 2.0 * result2.Radius;
+                ellipseResult.Radius = Math.Sqrt(Math.Pow(Math.Abs(ellipse.Center.X - ellipse.RadiusPoint.X) * surface.Resolution.X, 2) +
+                                                    Math.Pow(Math.Abs(ellipse.Center.Y - ellipse.RadiusPoint.Y) * surface.Resolution.Y, 2));
+                ellipseResult.Area = Math.PI * Math.Pow(ellipseResult.Radius, 2);
+                ellipseResult.Circumference = Math.PI * 2.0 * ellipseResult.Radius;
 
-                result = result2;
+                result = ellipseResult;
             }
-            else if (_shape is Next.Net.WPF.Controls.DrawingControls.Shapes.Rectangles.RectangleShape)
+            else if (shape is Next.Net.WPF.Controls.DrawingControls.Shapes.Rectangles.RectangleShape)
             {
-                var rectangle = _shape as Next.Net.WPF.Controls.DrawingControls.Shapes.Rectangles.RectangleShape;
-                var result2 = new ViewModel.Geometry2D.GeometryRectangleResultModel();
+                var rectangle = shape as Next.Net.WPF.Controls.DrawingControls.Shapes.Rectangles.RectangleShape;
+                var rectangleResult = new ViewModel.Geometry2D.GeometryRectangleResultModel();
 
-                double left = Math.Min(rectangle.StartPoint.X, rectangle.EndPoint.X) * _surface.Resolution.X;
-                double top = Math.Min(rectangle.StartPoint.Y, rectangle.EndPoint.Y) * _surface.Resolution.Y;
+                double left = Math.Min(rectangle.StartPoint.X, rectangle.EndPoint.X) * surface.Resolution.X;
+                double top = Math.Min(rectangle.StartPoint.Y, rectangle.EndPoint.Y) * surface.Resolution.Y;
 
-                double right = Math.Max(rectangle.StartPoint.X, rectangle.EndPoint.X) * _surface.Resolution.X;
-                double bottom = Math.Max(rectangle.StartPoint.Y, rectangle.EndPoint.Y) * _surface.Resolution.Y;
+                double right = Math.Max(rectangle.StartPoint.X, rectangle.EndPoint.X) * surface.Resolution.X;
+                double bottom = Math.Max(rectangle.StartPoint.Y, rectangle.EndPoint.Y) * surface.Resolution.Y;
 
-                result2.Width = right - left;
-                result2.Height = bottom - top;
-                result2.Round = (result2.Width + result2.Height) * 2;
-                result2.Area = (result2.Width) * (result2.Height);
+                rectangleResult.Width = right - left;
+                rectangleResult.Height = bottom - top;
+                rectangleResult.Round = (rectangleResult.Width + rectangleResult.Height) * 2;
+                rectangleResult.Area = (rectangleResult.Width) * (rectangleResult.Height);
 
-                result = result2;
+                result = rectangleResult;
             }
-            else if (_shape is Next.Net.WPF.Controls.Shapes.LineShape)
+            else if (shape is Next.Net.WPF.Controls.Shapes.LineShape)
             {
-                var line = _shape as Next.Net.WPF.Controls.Shapes.LineShape;
+                var line = shape as Next.Net.WPF.Controls.Shapes.LineShape;
                 result = new ViewModel.Geometry2D.GeometryLineResultModel()
                 {
-                    Distance = Math.Sqrt(Math.Pow(Math.Abs(line.Start.X - line.End.X) * _surface.Resolution.X, 2) +
-                                            Math.Pow(Math.Abs(line.Start.Y - line.End.Y) * _surface.Resolution.Y, 2)),
+                    Distance = Math.Sqrt(Math.Pow(Math.Abs(line.Start.X - line.End.X) * surface.Resolution.X, 2) +
+                                            Math.Pow(Math.Abs(line.Start.Y - line.End.Y) * surface.Resolution.Y, 2)),
                 };
             }
 

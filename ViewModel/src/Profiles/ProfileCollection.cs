@@ -64,7 +64,7 @@ namespace ViewModel.Profiles
         }
         #endregion
 
-        #region ReferHere
+        #region Fields
         private ProfileViewModel _selectedProfile;
         private Next.Net.Surface _surface;
         #endregion
@@ -113,44 +113,44 @@ namespace ViewModel.Profiles
 
 
         private readonly static string K_DEFAULT_NAME = "Profile";
-        private void _Add_ProfileSetting(ProfileViewModel prop)
+        private void _Add_ProfileSetting(ProfileViewModel profile)
         {
-            bool isTiltCorrected = prop.GetType().Equals(typeof(TiltCorrectedProfile));
+            bool isTiltCorrected = profile.GetType().Equals(typeof(TiltCorrectedProfile));
 
-            prop.Surface = Surface;
-            prop.PropertyChanged += _Profile_PropertyChangedCallback;
+            profile.Surface = Surface;
+            profile.PropertyChanged += _Profile_PropertyChangedCallback;
 
             if (isTiltCorrected is false)
             {
-                prop.Methods.CollectionChanged += _TrackingProfileMethodCollection;
+                profile.Methods.CollectionChanged += _TrackingProfileMethodCollection;
             }
 
-            prop.Name = K_DEFAULT_NAME;
-            SelectedProfile = prop;
+            profile.Name = K_DEFAULT_NAME;
+            SelectedProfile = profile;
         }
 
-        private void _Remove_ProfileSetting(ProfileViewModel prop)
+        private void _Remove_ProfileSetting(ProfileViewModel profile)
         {
-            bool isTiltCorrected = prop.GetType().Equals(typeof(TiltCorrectedProfile));
+            bool isTiltCorrected = profile.GetType().Equals(typeof(TiltCorrectedProfile));
 
-            prop.Surface = null;
-            prop.PropertyChanged -= _Profile_PropertyChangedCallback;
+            profile.Surface = null;
+            profile.PropertyChanged -= _Profile_PropertyChangedCallback;
 
             if (isTiltCorrected is false)
             {
-                prop.Methods.CollectionChanged -= _TrackingProfileMethodCollection;
+                profile.Methods.CollectionChanged -= _TrackingProfileMethodCollection;
             }
 
             SelectedProfile = null;
 
             if (isTiltCorrected)
             {
-                ProfileViewModel originProfile = this.Where(x => x.Series.Equals((prop as TiltCorrectedProfile).OriginSeries)).FirstOrDefault();
+                ProfileViewModel originProfile = this.Where(x => x.Series.Equals((profile as TiltCorrectedProfile).OriginSeries)).FirstOrDefault();
                 if (originProfile is null) return;
 
                 IMethodModel method = originProfile.Methods
                     .Where(x => x is TiltCorrectionMethod)
-                    .Where(x => (x as TiltCorrectionMethod).TiltCorrectedProfile.Equals(prop)).FirstOrDefault();
+                    .Where(x => (x as TiltCorrectionMethod).TiltCorrectedProfile.Equals(profile)).FirstOrDefault();
 
                 if (method is null) return;
 
@@ -233,13 +233,13 @@ namespace ViewModel.Profiles
                 System.Xml.XmlDocument doc = new System.Xml.XmlDocument();
                 try
                 {
-                    string parse;
+                    string xmlText;
                     using (System.IO.StreamReader sr = new System.IO.StreamReader(ofd.FileName, System.Text.Encoding.UTF8))
                     {
-                        parse = sr.ReadToEnd();
+                        xmlText = sr.ReadToEnd();
                     }
 
-                    doc.LoadXml(parse);
+                    doc.LoadXml(xmlText);
                 }
                 catch (Exception ex)
                 {
@@ -482,7 +482,7 @@ namespace ViewModel.Profiles
         {
             System.Xml.XmlNode profile = doc.CreateNode(System.Xml.XmlNodeType.Element, "Profile", "");
 
-            profile.AppendChild(XmlGenerator.GeomertyToNode(doc, Surface, Shape?.Geometry));
+            profile.AppendChild(XmlGenerator.GeometryToNode(doc, Surface, Shape?.Geometry));
 
             if (Methods.Count > 0)
             {

@@ -12,7 +12,7 @@ namespace ViewModel.Profiles
 {
     public static class XmlGenerator
     {
-        public static XmlNode GeomertyToNode(System.Xml.XmlDocument doc, Next.Net.Surface surface, System.Windows.Media.Geometry geometry)
+        public static XmlNode GeometryToNode(System.Xml.XmlDocument doc, Next.Net.Surface surface, System.Windows.Media.Geometry geometry)
         {
             // 상위 노드 생성
             XmlNode root = doc.CreateNode(XmlNodeType.Element, "Surface", "");
@@ -20,7 +20,7 @@ namespace ViewModel.Profiles
             string strType = string.Empty;
             if (geometry != null)
             {
-                strType = geometry.GetType().Name.ToString();
+                strType = geometry.GetType().Name;
                 if (geometry is System.Windows.Media.LineGeometry)
                 {
                     string startX = (Math.Floor((geometry as System.Windows.Media.LineGeometry).StartPoint.X) / (surface.Width - 1) * 100.0).ToString(CultureInfo.InvariantCulture);
@@ -91,7 +91,7 @@ namespace ViewModel.Profiles
             // 현재 Profile point의 전체 개수의 비율로 계산 
             double dPoint = Convert.ToDouble(strPoint);
             // 현재 Profile Point의 개수로 계산
-            return series.ElementAt((int)Math.Round(dPoint * Convert.ToDouble(series.Count.ToString()) / 100.0));
+            return series.ElementAt((int)Math.Round(dPoint * series.Count / 100.0));
         }
 
         public static Next.Net.WPF.Controls.DrawingControls.Point NodeToShapePoint(string strPoint, Next.Net.Surface surface)

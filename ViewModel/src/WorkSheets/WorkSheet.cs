@@ -114,7 +114,7 @@ namespace ViewModel.WorkSheets
         private Surface _originalSurface = null;
         #endregion
 
-        #region staic method
+        #region static method
         public static WorkSheet Create(string name, Surface surface)
         {
             var created = new WorkSheet(surface);
@@ -139,12 +139,12 @@ namespace ViewModel.WorkSheets
                 // 서페이스 읽어오기
                 using (var fileStream = new FileStream(filePath, FileMode.Open, FileAccess.Read))
                 {
-                    byte[] array = File.ReadAllBytes(filePath);
-                    var split = Encoding.ASCII.GetString(array).Split(new string[] { "Split" }, StringSplitOptions.RemoveEmptyEntries);
-                    var sufaceSize = split[0].Length;
+                    byte[] fileBytes = File.ReadAllBytes(filePath);
+                    var split = Encoding.ASCII.GetString(fileBytes).Split(new string[] { "Split" }, StringSplitOptions.RemoveEmptyEntries);
+                    var surfaceSize = split[0].Length;
 
-                    var surfaceArr = new byte[sufaceSize];
-                    System.Buffer.BlockCopy(array, 0, surfaceArr, 0, sufaceSize);
+                    var surfaceArr = new byte[surfaceSize];
+                    System.Buffer.BlockCopy(fileBytes, 0, surfaceArr, 0, surfaceSize);
 
                     surface = Surface.FromStream(surfaceArr);
 
@@ -213,12 +213,6 @@ namespace ViewModel.WorkSheets
             {
                 _originalSurface = value;
 
-                // Surface의 변경을 워크 스페이스에서만 가지는 변경사항
-                if (_originalSurface != null)
-                {
-                    var surface = _originalSurface.Clone();
-                }
-
                 Surface = _originalSurface;
                 OnPropertyChanged("OriginalSurface");
             }
@@ -266,7 +260,7 @@ namespace ViewModel.WorkSheets
 
         public ICommand SaveRecipeCommand { get; private set; }
         public ICommand LoadRecipeCommand { get; private set; }
-        public ICommand SaveZampToCSVCommand { get; private set; }
+        public ICommand SaveZMapToCSVCommand { get; private set; }
 
         public IList<ContextMenuStructure> MenuList => _menuList;
         #endregion
@@ -289,12 +283,12 @@ namespace ViewModel.WorkSheets
             SaveRecipeCommand = new Command.Command(o => ExecuteSaveRecipe(o as WorkSheet), o => { return true; });
             LoadRecipeCommand = new Command.Command(o => ExecuteLoadRecipe(o as WorkSheet), o => { return true; });
 
-            SaveZampToCSVCommand = new Command.Command(o => ExecuteSaveZampToCSVCommand(o as WorkSheet), o => { return true; });
+            SaveZMapToCSVCommand = new Command.Command(o => ExecuteSaveZMapToCSVCommand(o as WorkSheet), o => { return true; });
 
             InitContextMenu();
         }
 
-        private void ExecuteSaveZampToCSVCommand(WorkSheet workSheet)
+        private void ExecuteSaveZMapToCSVCommand(WorkSheet workSheet)
         {
             var saveDialog = new SaveFileDialog();
             saveDialog.Filter = "CSV Files(*.csv)|*.csv";
@@ -306,7 +300,7 @@ namespace ViewModel.WorkSheets
                     int count = 0;
 
                     writer.WriteLine($"Maks");
-                    foreach (byte zmap in this.Surface.Mask)
+                    foreach (byte mask in this.Surface.Mask)
                     {
                         if (count > Surface.Width - 1)
                         {
@@ -314,7 +308,7 @@ namespace ViewModel.WorkSheets
                             writer.WriteLine("");
                         }
 
-                        writer.Write((int)zmap);
+                        writer.Write((int)mask);
                         writer.Write(",");
 
                         count++;
@@ -347,7 +341,7 @@ namespace ViewModel.WorkSheets
             ContextMenuStructure save = new ContextMenuStructure()
             {
                 Header = "Save Zamp (*.csv)",
-                Command = SaveZampToCSVCommand
+                Command = SaveZMapToCSVCommand
             };
 
             _menuList.Add(save);
@@ -394,8 +388,7 @@ namespace ViewModel.WorkSheets
             {
                 string fileName = saveDialog.FileName;
 
-                XmlDocument document = new XmlDocument();
-                document = this.ToXmlDocument();
+                XmlDocument document = this.ToXmlDocument();
 
                 document.Save(fileName);
             }

@@ -50,14 +50,12 @@ namespace ViewModel.Profiles.Methods {
 
         protected override Series.ISeries _UpdateSelectedSeries(Series.ProfilePoint start, Series.ProfilePoint end) {
             Series.PointSeries series = new Series.PointSeries();
-            var c = Series != null ? Series.Count : 0;
             int endIndex = 0;
             try {
                 if (start != null && end != null) {
                     int startIndex = Series.IndexOf(Start);
                     endIndex = Series.IndexOf(End);
 
-                    var minY = Series.MinY;
                     for (int i = startIndex; i <= endIndex; i++) {
                         series.Add(Series[i]);
                     }

@@ -52,9 +52,9 @@ namespace ViewModel.Profiles.Methods {
 
         public virtual XmlNode WriteXml(XmlDocument document) {
             var node = document.CreateNode(XmlNodeType.Element, "Method", "");
-            var m_node = node as XmlElement;
-            m_node.SetAttribute("Type", this.GetType().Name.ToString());
-            m_node.SetAttribute("Name", Name);
+            var element = node as XmlElement;
+            element.SetAttribute("Type", this.GetType().Name);
+            element.SetAttribute("Name", Name);
             node.AppendChild(_SelectedSeriesToRatiosNode(document, Series, SelectedSeries));
 
             return node;
@@ -64,8 +64,8 @@ namespace ViewModel.Profiles.Methods {
             Name = node.Attributes["Name"].Value;
             var ratiosNode = node.ChildNodes[0];
             List<ProfilePoint> points = new List<ProfilePoint>();
-            foreach (var node_p in ratiosNode.ChildNodes) {
-                var index = (int)Math.Round(double.Parse((node_p as XmlNode).InnerText) * Series.Count);
+            foreach (var pointNode in ratiosNode.ChildNodes) {
+                var index = (int)Math.Round(double.Parse((pointNode as XmlNode).InnerText) * Series.Count);
                 points.Add(Series[index]);
             }
 

@@ -106,9 +106,9 @@ namespace ViewModel.Profiles.Methods {
 
             foreach (XmlNode node in xmlNode.ChildNodes) {
                 MethodBase method = null;
-                if (node.Attributes.GetNamedItem("Type").Value.ToString() == typeof(DistanceMethodViewModel).Name) method = new DistanceMethodViewModel();
-                else if (node.Attributes.GetNamedItem("Type").Value.ToString() == typeof(AreaMethodViewModel).Name) method = new AreaMethodViewModel();
-                else if (node.Attributes.GetNamedItem("Type").Value.ToString() == typeof(TiltCorrectionMethod).Name) method = new TiltCorrectionMethod();
+                if (node.Attributes.GetNamedItem("Type").Value == typeof(DistanceMethodViewModel).Name) method = new DistanceMethodViewModel();
+                else if (node.Attributes.GetNamedItem("Type").Value == typeof(AreaMethodViewModel).Name) method = new AreaMethodViewModel();
+                else if (node.Attributes.GetNamedItem("Type").Value == typeof(TiltCorrectionMethod).Name) method = new TiltCorrectionMethod();
 
                 if (method != null) {
                     this.Add(method);

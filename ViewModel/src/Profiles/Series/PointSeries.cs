@@ -110,14 +110,14 @@ namespace ViewModel.Profiles.Series {
             this.CollectionChanged += (o, e) => {
                 switch (e.Action) {
                     case System.Collections.Specialized.NotifyCollectionChangedAction.Add:
-                        _NofityCollectionChangedAction(e.NewItems);
+                        _UpdateMinMaxFrom(e.NewItems);
                         break;
 
                     case System.Collections.Specialized.NotifyCollectionChangedAction.Replace:
                     case System.Collections.Specialized.NotifyCollectionChangedAction.Remove:
                         MaxPoint = null;
                         MinPoint = null;
-                        _NofityCollectionChangedAction(this);
+                        _UpdateMinMaxFrom(this);
                         break;
 
                     case System.Collections.Specialized.NotifyCollectionChangedAction.Reset:
@@ -140,7 +140,7 @@ namespace ViewModel.Profiles.Series {
             }
         }
 
-        private void _NofityCollectionChangedAction(IList items) {
+        private void _UpdateMinMaxFrom(IList items) {
             if (items == null) return;
 
             foreach (var item in items) {

@@ -26,15 +26,14 @@ namespace ViewModel.Geometry2D
 
     public class PointGeometry
     {
-        public static double GetTotalDistance(Surface _surface, List<System.Drawing.Point> points)
+        public static double GetTotalDistance(Surface surface, List<System.Drawing.Point> points)
         {
-            var before = points[0];
             double totalDistance = 0;
             for (var i = 1; i < points.Count; i++)
             {
                 var start = points[i - 1];
                 var end = points[i];
-                totalDistance += _DistanceXY(new System.Drawing.Point(start.X, start.Y), new System.Drawing.Point(end.X, end.Y), _surface.Resolution);
+                totalDistance += _DistanceXY(start, end, surface.Resolution);
             }
             return totalDistance;
         }
