@@ -6,7 +6,7 @@ using System.Windows.Media.Media3D;
 namespace Next.Net.WPF.Controls.Converters
 {
     /// <summary>
-    /// 삿혤Now촦꿎桿돨濾쀼쫀섞
+    /// Converts a Surface into an RGB BitmapSource.
     /// </summary>
     public class SurfaceToRGBConverter : IValueConverter
     {

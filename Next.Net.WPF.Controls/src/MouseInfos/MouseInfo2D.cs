@@ -4,17 +4,17 @@ using System.Windows.Media;
 namespace Next.Net.WPF.Controls.MouseInfos
 {
     /// <summary>
-    /// Mouse襟却鱗，瓊뭡톰홈竟掘뙤淚聯돨鱗薑窟
+    /// Mouse information for a 2D view: the pointer position and the color under it.
     /// </summary>
     public struct MouseInfo2D : IMouseInfo2D
     {
         /// <summary>
-        /// Mouse係숭돨貫零（邱커쇌，狼딧데뵨戒才딧痰係굡袒꿎桿）
+        /// Mouse position.
         /// </summary>
         public Point Position { get; internal set; }
 
         /// <summary>
-        /// 돨령柬係숭돨为루（ビ檳ImageBrush，쇱꿴窟넋攣）
+        /// Color at the mouse position.
         /// </summary>
         public Color Color { get; internal set; }
     }

@@ -7,11 +7,11 @@ using System.Windows.Shapes;
 namespace Next.Net.WPF.Controls.Shapes
 {
     /// <summary>
-    /// 窟넋졍쟁돨뵨굡袒Shape겉딜왭
+    /// Control that draws a BlobShape by filling its points into a bitmap.
     /// </summary>
     public class BlobShapeControl : VisibleShapeControl
     {
-        #region 槨뭐竟
+        #region fields
         private static PixelFormat _pixelFormatBgra32 = PixelFormats.Bgra32;
         private WriteableBitmap _bitmap;
         private byte[] _bitmapBackBuffer;
@@ -19,15 +19,15 @@ namespace Next.Net.WPF.Controls.Shapes
         private int _bitmapPixelHeight;
         private int _bitmapStide;  
         #endregion
-        #region 槨뭐포
+        #region dependency properties
         public static readonly DependencyProperty FillProperty =
           DependencyProperty.Register("Fill", typeof(SolidColorBrush), typeof(BlobShapeControl),
             new FrameworkPropertyMetadata(null, FrameworkPropertyMetadataOptions.AffectsRender | FrameworkPropertyMetadataOptions.SubPropertiesDoNotAffectRender));
         #endregion
-        #region 懃駱癎넋포
+        #region properties
         /// <summary>
-        /// Fill嶠뀌셨崎꿉璂
-        /// 닒彊뵀똥왯늪籃Shape돨Fill側鑒속돨AffectsRender粱뙤角起
+        /// Brush whose color fills the blob's points.
+        /// Registered with AffectsRender, so changing it redraws the control.
         /// </summary>
         public SolidColorBrush Fill
         {
@@ -42,10 +42,10 @@ namespace Next.Net.WPF.Controls.Shapes
         }
 
         #endregion
-        #region 뭐芚포
+        #region shape property
 
         /// <summary>
-        /// BlobShape崗펍痰令
+        /// The control's Shape as a BlobShape.
         /// </summary>
         public BlobShape BlobShape
         {
@@ -53,10 +53,10 @@ namespace Next.Net.WPF.Controls.Shapes
         }
 
         #endregion
-        #region 뭐芚
+        #region constructor and private methods
         
         /// <summary>
-        /// 뭐芚
+        /// Creates the control for the given BlobShape.
         /// </summary>
         public BlobShapeControl(BlobShape blobShape)
            : base( blobShape )
@@ -67,7 +67,7 @@ namespace Next.Net.WPF.Controls.Shapes
         }
 
         /// <summary>
-        /// 릿놓迦뺏왕寧轟WriteableBitmap
+        /// Creates the WriteableBitmap and back buffer sized to the shape bounds.
         /// </summary>
         private void _InitWriteableBitmap(Rect bound)
         {
@@ -89,7 +89,7 @@ namespace Next.Net.WPF.Controls.Shapes
         }
 
         /// <summary>
-        /// 셨崎展蕨唐돨겉딜Fill
+        /// Writes the fill color into the bitmap at each of the given points.
         /// </summary>
         private void _SetColorOnBitmap(WriteableBitmap bitmap, PointCollection points, Rect bound)
         {
@@ -112,7 +112,7 @@ namespace Next.Net.WPF.Controls.Shapes
             bitmap.WritePixels(new Int32Rect(0, 0, pixelWidth, pixelHeight), _bitmapBackBuffer, _bitmapStide, 0);
         }
         #endregion
-        #region 盧랏
+        #region override method
 
         protected override void OnRender(DrawingContext drawingContext)
         {

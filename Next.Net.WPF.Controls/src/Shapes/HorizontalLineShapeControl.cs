@@ -9,10 +9,10 @@ namespace Next.Net.WPF.Controls.Shapes
 {
     public class HorizontalLineShapeControl : DrawableShapeControl
     {
-        #region 뭐竟
-        private bool _isClipped = false; //角뤠陋猷橄毖
+        #region fields
+        private bool _isClipped = false; //true while the line is being dragged with the mouse
         #endregion
-        #region 槨뭐포
+        #region dependency properties
 
         public static readonly DependencyProperty HorizontalLineProperty =
           DependencyProperty.RegisterAttached("HorizontalLine", typeof(HorizontalLineShape), typeof(HorizontalLineShapeControl), new PropertyMetadata(new HorizontalLineShape()));
@@ -34,7 +34,7 @@ namespace Next.Net.WPF.Controls.Shapes
         }
 
         #endregion
-        #region 槨뭐포
+        #region properties
 
         public DrawPoint Start
         {
@@ -60,10 +60,10 @@ namespace Next.Net.WPF.Controls.Shapes
             }
         }
         #endregion
-        #region 眠痰포
+        #region private properties
 
         /// <summary>
-        /// 눼쉔쌈눔겼좃痰돨卦휭窟넋HorizontalLineShape
+        /// The HorizontalLineShape attached to this control.
         /// </summary>
         private HorizontalLineShape HorizontalLine
         {
@@ -74,7 +74,7 @@ namespace Next.Net.WPF.Controls.Shapes
         }
 
         /// <summary>
-        /// 눼쉔渚눗욋촤꺼鷺퍅돨HorizontalLineShape
+        /// The HorizontalLineShape used for rendering.
         /// </summary>
         private HorizontalLineShape RenderHorizontalLineShape
         {
@@ -85,10 +85,10 @@ namespace Next.Net.WPF.Controls.Shapes
         }
 
         #endregion
-        #region 뭐芚
+        #region constructor and private method
 
         /// <summary>
-        /// 뭐芚
+        /// Creates the control for the given line and sets up dragging it with the mouse.
         /// </summary>
         public HorizontalLineShapeControl(HorizontalLineShape horizontalLine)
             : base(horizontalLine)
@@ -130,9 +130,9 @@ namespace Next.Net.WPF.Controls.Shapes
         }
 
         /// <summary>
-        /// 리劤HorizontalLineShape돨펜檄鑒令
+        /// Moves the line to the given height, spanning the full width of the owner.
         /// </summary>
-        /// <param name="position">最貢窟넋替뙤돨寧땍貫零</param>
+        /// <param name="position">Point whose Y value sets the line position.</param>
         private void _UpdateLine(Point position)
         {
             try
@@ -148,7 +148,7 @@ namespace Next.Net.WPF.Controls.Shapes
         }
 
         #endregion
-        #region 盧랏
+        #region override method
 
         protected override void OnRender(DrawingContext drawingContext)
         {

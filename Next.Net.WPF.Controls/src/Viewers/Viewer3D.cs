@@ -80,12 +80,12 @@ namespace Next.Net.WPF.Controls.Viewers
             Unloaded += (o, e) => _renderTimer.Stop();
         }
 
-        #region ЧЪдД
+        #region Properties
         public static readonly DependencyProperty SurfaceProperty = DependencyProperty.Register("Surface", typeof(Surface), typeof(Viewer3D), new PropertyMetadata(null, (o, e) => { (o as Viewer3D).Surface = e.NewValue as Surface; }));
         public static readonly DependencyProperty GlImageProperty = DependencyProperty.Register("GlImage", typeof(BitmapSource), typeof(Viewer3D), new PropertyMetadata(null) );
 
         /// <summary>
-        /// ߑחРᬒƥ
+        /// Surface shown in the 3D view; loads its height map into the GL control.
         /// </summary>
         public Surface Surface
         {

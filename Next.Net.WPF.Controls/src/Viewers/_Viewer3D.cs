@@ -11,11 +11,11 @@ using System.Windows.Media.Media3D;
 namespace Next.Net.WPF.Controls.Viewers
 {
     /// <summary>
-    /// Now촦꿎桿
+    /// Control that shows a Surface as a rotatable, zoomable 3D mesh.
     /// </summary>
     public class _Viewer3D : Control
     {
-        #region 槨뭐竟츰肝
+        #region Fields and rotation properties
 
         private bool _isMouseLeftDown = false;
         private Point _lastPosition;
@@ -34,7 +34,7 @@ namespace Next.Net.WPF.Controls.Viewers
         private DiffuseMaterial _backMaterial = new DiffuseMaterial(Brushes.Orange);
 
         /// <summary>
-        /// ど렴N결炬
+        /// Rotation angle of the view, in degrees.
         /// </summary>
         public double Rotation
         {
@@ -49,7 +49,7 @@ namespace Next.Net.WPF.Controls.Viewers
         }
 
         /// <summary>
-        /// 詩榴檄N
+        /// Axis of the view rotation.
         /// </summary>
         public Vector3D AxisVector
         {
@@ -65,24 +65,24 @@ namespace Next.Net.WPF.Controls.Viewers
 
         #endregion
 
-        #region 痰빵뵨屢략
+        #region Surface dependency property and implementation
 
         public static readonly DependencyProperty SurfaceProperty = DependencyProperty.Register("Surface", typeof(Surface), typeof(_Viewer3D), new PropertyMetadata(null, (o, e) => { (o as _Viewer3D).Surface = e.NewValue as Surface; }));
 
-        #region 랙箇잚謹긴좆
+        #region Surface and mesh fields
 
         private Dictionary<Point3D, int> _pointHash;
         /// <summary>
-        /// Now졍鞏
+        /// The surface being displayed.
         /// </summary>
         private Surface _surface;
 
         #endregion
 
-        #region 醵똑
+        #region Mouse handlers
 
         /// <summary>
-        /// 渴흙N츰肝櫓속돨Viewport令
+        /// Starts rotating when the left mouse button is pressed on the viewport.
         /// </summary>
         private void Viewport_MouseLeftButtonDown(object sender, MouseButtonEventArgs e)
         {
@@ -92,7 +92,7 @@ namespace Next.Net.WPF.Controls.Viewers
         }
 
         /// <summary>
-        /// 姦역N츰肝櫓속돨Viewport令
+        /// Stops rotating and keeps the total offset when the left mouse button is released.
         /// </summary>
         private void Viewport_MouseLeftButtonUp(object sender, MouseButtonEventArgs e)
         {
@@ -103,7 +103,7 @@ namespace Next.Net.WPF.Controls.Viewers
         }
 
         /// <summary>
-        /// 姦땍N츰肝櫓속돨Viewport
+        /// Rotates the view while the mouse is dragged with the left button down.
         /// </summary>
         private void Viewport_MouseMove(object sender, MouseEventArgs e)
         {
@@ -119,7 +119,7 @@ namespace Next.Net.WPF.Controls.Viewers
         }
 
         /// <summary>
-        /// 儺땡N츰肝櫓속돨Viewport
+        /// Zooms the camera in or out with the mouse wheel.
         /// </summary>
         private void Viewport_MouseWheel(object sender, MouseWheelEventArgs e)
         {
@@ -133,10 +133,10 @@ namespace Next.Net.WPF.Controls.Viewers
         }
 
         #endregion
-        #region 뭐芚
+        #region Constructor and template
 
         /// <summary>
-        /// Now?朞嶝숑데뒈
+        /// Sets the default style key for this control.
         /// </summary>
         static _Viewer3D()
         {
@@ -144,7 +144,7 @@ namespace Next.Net.WPF.Controls.Viewers
         }
 
         /// <summary>
-        /// 륩蛟폘땡친謹엇퓌친謹
+        /// Finds the template parts and hooks up the mouse handlers.
         /// </summary>
         public override void OnApplyTemplate()
         {
@@ -169,9 +169,9 @@ namespace Next.Net.WPF.Controls.Viewers
 
         #endregion
 
-        #region 盧랏
+        #region Surface and mesh generation
         /// <summary>
-        /// 삿혤샀딧痰Now졍鞏
+        /// Gets or sets the surface to display; rebuilds the mesh and resets the camera.
         /// </summary>
         public Surface Surface
         {
@@ -183,23 +183,23 @@ namespace Next.Net.WPF.Controls.Viewers
             {
                 _surface = value;
                 if (_mainGeometryModel3D == null) return;
-                //눼쉔분쟁돨MeshGeometry3도節넥
+                //build the mesh from the surface and apply the materials
                 _mainGeometryModel3D.Geometry = _GenerateMesh(_surface);
                 _mainGeometryModel3D.Material = _frontMaterial;
                 _mainGeometryModel3D.BackMaterial = _backMaterial;
                 if (ContentBound.IsEmpty) return;
-                //쐤촦샀돨Camera蘭離離춤分瀝뇜꼩균듐
+                //place the camera just beyond the far corner of the bounds
                 _camera.Position = new Point3D(ContentBound.SizeX + 1, ContentBound.SizeY + 1, ContentBound.SizeZ + 1);
-                //쐤촦직숑鑒렴蕎
+                //look back toward the origin
                 _camera.LookDirection = new Vector3D(-(ContentBound.SizeX + 1), -(ContentBound.SizeY + 1), -(ContentBound.SizeZ + 1));
-                //쐤촦緞숑鑒렴蕎
+                //Z axis points up
                 _camera.UpDirection = new Vector3D(0, 0, 1);
                 _camera.FieldOfView = 45;
             }
         }
 
         /// <summary>
-        /// 삿혤shape돨긱써
+        /// Bounds of the mesh geometry, or Rect3D.Empty if there is none.
         /// </summary>
         public Rect3D ContentBound
         {
@@ -212,8 +212,8 @@ namespace Next.Net.WPF.Controls.Viewers
         }
 
         /// <summary>
-        /// 쥼杰陋셨崎Now졍鞏
-        /// <param name="surface">Now졍鞏꿎桿,頓契膽뙈릿昑</param>
+        /// Builds a triangle mesh from the surface height map, skipping masked points.
+        /// <param name="surface">Surface whose ZMap and Mask are used.</param>
         /// </summary>
         private MeshGeometry3D _GenerateMesh(Surface surface)
         {
@@ -258,7 +258,7 @@ namespace Next.Net.WPF.Controls.Viewers
         }
 
         /// <summary>
-        /// 쐤볶땍Point3D
+        /// Adds the point if it is new and returns its index in the collection.
         /// </summary>
         private int _AddPoint(Point3DCollection points, Point3D point)
         {
