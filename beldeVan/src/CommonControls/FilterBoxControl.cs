@@ -19,7 +19,7 @@ namespace beldeVan.CommonControls
         /// <summary>
         /// 属性移动
         /// </summary>
-        public static readonly DependencyProperty IsMovingIndexProperty =
+        public static readonly DependencyProperty IsMoveIndexingProperty =
             DependencyProperty.Register("IsMoveIndexing", typeof(bool), typeof(FilterBoxControl));
 
         /// <summary>
@@ -27,8 +27,8 @@ namespace beldeVan.CommonControls
         /// </summary>
         public bool IsMoveIndexing
         {
-            get { return (bool)GetValue(IsMovingIndexProperty); }
-            set { SetValue(IsMovingIndexProperty, value); }
+            get { return (bool)GetValue(IsMoveIndexingProperty); }
+            set { SetValue(IsMoveIndexingProperty, value); }
         }
         #endregion
 

@@ -150,7 +150,7 @@ namespace beldeVan.Commons
                     continue;
                 }
 
-                if (!File.Exists(Path.ChangeExtension(filePath, ".surf")))
+                if (!File.Exists(Path.ChangeExtension(filePath, K_SURFACE_EXTENSION)))
                 {
                     continue;
                 }
@@ -557,15 +557,15 @@ namespace beldeVan.Commons
 
                 var recipe = xml.SelectSingleNode($"root/{K_RECIPE_NODE_NAME}");
 
-                var tmpSurfaceFileName = Path.ChangeExtension(filePath, ".surf");
+                var tmpSurfaceFileName = Path.ChangeExtension(filePath, K_SURFACE_EXTENSION);
                 if (!File.Exists(tmpSurfaceFileName))
                 {
                     throw new Exception("Invalid surface");
                 }
 
-                var surfave = Next.Net.Surface.Open(tmpSurfaceFileName);
+                var surface = Next.Net.Surface.Open(tmpSurfaceFileName);
 
-                var worksheet = WorkSheet.Create(worksheetName, surfave);
+                var worksheet = WorkSheet.Create(worksheetName, surface);
                 worksheet.FilePath = originPath;
 
                 var result = new ExtendedWorkSheet()
@@ -574,7 +574,7 @@ namespace beldeVan.Commons
                     _fileName = Path.GetFileNameWithoutExtension(filePath),
                     _temporaryFileName = filePath,
 
-                    _temporarySurfaceFileName = Path.ChangeExtension(filePath, ".surf"),
+                    _temporarySurfaceFileName = Path.ChangeExtension(filePath, K_SURFACE_EXTENSION),
 
                     OriginHash = originHash,
                     LastHash = originHash
@@ -594,16 +594,16 @@ namespace beldeVan.Commons
             public static ExtendedWorkSheet Create(string filePath)
             {
                 string temporaryFileName = $"{Guid.NewGuid()}.{DateTime.Now.Ticks}";
-                var ext1 = temporaryFileName + ".surf";
-                var ext2 = temporaryFileName + ".tmp";
+                var surfaceFileName = temporaryFileName + K_SURFACE_EXTENSION;
+                var tmpFileName = temporaryFileName + ".tmp";
 
                 var worksheet = _GenerateWorkSheet(filePath);
 
                 var result = new ExtendedWorkSheet()
                 {
                     _fileName = temporaryFileName,
-                    _temporarySurfaceFileName = Path.Combine(StorageHandler.K_PATH_TEMP_STORAGE, ext1),
-                    _temporaryFileName = Path.Combine(StorageHandler.K_PATH_TEMP_STORAGE, ext2),
+                    _temporarySurfaceFileName = Path.Combine(StorageHandler.K_PATH_TEMP_STORAGE, surfaceFileName),
+                    _temporaryFileName = Path.Combine(StorageHandler.K_PATH_TEMP_STORAGE, tmpFileName),
                     WorkSheet = worksheet
                 };
 
@@ -870,12 +870,10 @@ namespace beldeVan.Commons
 
                 foreach (var item in Collection)
                 {
-                    var last = item.LastHash;
                     if (item.IsFileChanged)
                     {
                         item.Save();
                     }
-                    var current = item.LastHash;
                 }
             }
             #endregion

@@ -30,11 +30,11 @@ namespace beldeVan.CommonControls.Reports
         /// <summary>
         /// A4(放置方式)宽度，单位（inch）
         /// </summary>
-        public const double K_A4_WIDTH_PIXEL = 8.2677;
+        public const double K_A4_WIDTH_INCH = 8.2677;
         /// <summary>
         /// A4(放置方式)长度(高度)，单位(inch)
         /// </summary>
-        public const double K_A4_HEIGHT_PIXEL = 11.69289;
+        public const double K_A4_HEIGHT_INCH = 11.69289;
 
         private FlowDocumentPageViewer _viewer;
 
@@ -165,8 +165,8 @@ namespace beldeVan.CommonControls.Reports
             _viewer = Template.FindName("_documentViewer", this) as FlowDocumentPageViewer;
             _flowDocument = Template.FindName("_flowDocument", this) as FlowDocument;
 
-            _flowDocument.PageHeight = K_A4_HEIGHT_PIXEL * K_96DPI;
-            _flowDocument.PageWidth = K_A4_WIDTH_PIXEL * K_96DPI;
+            _flowDocument.PageHeight = K_A4_HEIGHT_INCH * K_96DPI;
+            _flowDocument.PageWidth = K_A4_WIDTH_INCH * K_96DPI;
             _flowDocument.ColumnWidth = _flowDocument.PageWidth;
             ReportDocumentControl_DataContextChanged(this, default(DependencyPropertyChangedEventArgs));
 
@@ -203,14 +203,14 @@ namespace beldeVan.CommonControls.Reports
                 throw new NotImplementedException("Not implemented when loaded content is null, Must be framework Element");
             }
             element.DataContext = item;
-            var shadow = new BlockUIContainer
+            var container = new BlockUIContainer
             {
                 Margin = new Thickness(5, 5, 5, 5),
                 Padding = new Thickness(0, 0, 0, 0),
                 Child = element
             };
 
-            _flowDocument.Blocks.Add(shadow);
+            _flowDocument.Blocks.Add(container);
         }
 
         /// <summary>

@@ -14,7 +14,7 @@ namespace beldeVan.CommonControls.Reports
         {
             ControlTemplate controlTemplate = new ControlTemplate
             {
-                VisualTree = (FrameworkElementFactory)null
+                VisualTree = null
             };
             controlTemplate.Seal();
 

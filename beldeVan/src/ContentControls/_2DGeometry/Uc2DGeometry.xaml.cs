@@ -49,11 +49,11 @@ namespace beldeVan.ContentControls._2DGeometry
                 item.Visibility= Visibility.Hidden;
             }
 
-            var item_ = sender as Geometry2DMenuViewModel;
+            var menu = sender as Geometry2DMenuViewModel;
 
 
 
-            _viewer2D.Draw(item_.DrawType);
+            _viewer2D.Draw(menu.DrawType);
 
             var lastitem = (geometryListBox.ItemsSource as Geometry2DCollection).LastOrDefault();
 
@@ -106,8 +106,8 @@ namespace beldeVan.ContentControls._2DGeometry
 
             if (collection == null || collection.Count() == 0)
             {
-                var yesoNoWindow = new YesNoWindow("Alert", "There are no calculated results.", MessageBoxButton.OK);
-                yesoNoWindow.ShowDialog();
+                var yesNoWindow = new YesNoWindow("Alert", "There are no calculated results.", MessageBoxButton.OK);
+                yesNoWindow.ShowDialog();
 
                 return;
             }
@@ -116,8 +116,8 @@ namespace beldeVan.ContentControls._2DGeometry
 
             if (collection.Where(x => x.GeometryResult.Roughness == null).Count() > 0)
             {
-                var yesoNoWindow = new YesNoWindow("Alert", "Calculation is not complete. Please proceed after completion.", MessageBoxButton.OK);
-                yesoNoWindow.ShowDialog();
+                var yesNoWindow = new YesNoWindow("Alert", "Calculation is not complete. Please proceed after completion.", MessageBoxButton.OK);
+                yesNoWindow.ShowDialog();
 
                 return;
             }
@@ -129,13 +129,13 @@ namespace beldeVan.ContentControls._2DGeometry
 
             if (sfd.ShowDialog() == true)
             {
-                var ex = System.IO.Path.GetExtension(sfd.FileName).ToLower();
+                var extension = System.IO.Path.GetExtension(sfd.FileName).ToLower();
 
-                if (ex == ".xlsx")
+                if (extension == ".xlsx")
                 {
                     Geometry_WriteExcel(collection, sfd);
                 }
-                else if (ex == ".csv")
+                else if (extension == ".csv")
                 {
                     Geometry_WriteCSV(collection, sfd);
                 }
@@ -180,13 +180,13 @@ namespace beldeVan.ContentControls._2DGeometry
 
                 }
 
-                var yesoNoWindow = new YesNoWindow("Save CSV", "CSV saving is complete.", MessageBoxButton.OK);
-                yesoNoWindow.ShowDialog();
+                var yesNoWindow = new YesNoWindow("Save CSV", "CSV saving is complete.", MessageBoxButton.OK);
+                yesNoWindow.ShowDialog();
             }
             catch (Exception ex)
             {
-                var yesoNoWindow = new YesNoWindow("Save CSV Error", ex.Message, MessageBoxButton.OK);
-                yesoNoWindow.ShowDialog();
+                var yesNoWindow = new YesNoWindow("Save CSV Error", ex.Message, MessageBoxButton.OK);
+                yesNoWindow.ShowDialog();
 
             }
         }
@@ -325,15 +325,15 @@ namespace beldeVan.ContentControls._2DGeometry
                 workbook.Close(Type.Missing, Type.Missing, Type.Missing);
                 excelapp.Quit();
 
-                var yesoNoWindow = new YesNoWindow("Save Excel", "Excel saving is complete.", MessageBoxButton.OK);
-                yesoNoWindow.ShowDialog();
+                var yesNoWindow = new YesNoWindow("Save Excel", "Excel saving is complete.", MessageBoxButton.OK);
+                yesNoWindow.ShowDialog();
             }
             catch (Exception ex)
             {
                 excelapp?.Quit();
 
-                var yesoNoWindow = new YesNoWindow("Save Excel Error", ex.Message, MessageBoxButton.OK);
-                yesoNoWindow.ShowDialog();
+                var yesNoWindow = new YesNoWindow("Save Excel Error", ex.Message, MessageBoxButton.OK);
+                yesNoWindow.ShowDialog();
 
             }
 
@@ -381,22 +381,22 @@ namespace beldeVan.ContentControls._2DGeometry
             ws.Cells[1, 8] = "Rq";
             ws.Cells[1, 9] = "Rz";
 
-            int _colIdx = 2;
+            int _rowIdx = 2;
 
             foreach (var item in items)
             {
 
-                ws.Cells[_colIdx, 1] = (item.GeometryResult as GeometryRectangleResultModel).Area;
-                ws.Cells[_colIdx, 2] = (item.GeometryResult as GeometryRectangleResultModel).Round;
-                ws.Cells[_colIdx, 3] = (item.GeometryResult as GeometryRectangleResultModel).Height;
-                ws.Cells[_colIdx, 4] = (item.GeometryResult as GeometryRectangleResultModel).Width;
-                ws.Cells[_colIdx, 5] = item.GeometryResult.Roughness.Ra;
-                ws.Cells[_colIdx, 6] = item.GeometryResult.Roughness.Rp;
-                ws.Cells[_colIdx, 7] = item.GeometryResult.Roughness.Rv;
-                ws.Cells[_colIdx, 8] = item.GeometryResult.Roughness.Rq;
-                ws.Cells[_colIdx, 9] = item.GeometryResult.Roughness.Rz;
+                ws.Cells[_rowIdx, 1] = (item.GeometryResult as GeometryRectangleResultModel).Area;
+                ws.Cells[_rowIdx, 2] = (item.GeometryResult as GeometryRectangleResultModel).Round;
+                ws.Cells[_rowIdx, 3] = (item.GeometryResult as GeometryRectangleResultModel).Height;
+                ws.Cells[_rowIdx, 4] = (item.GeometryResult as GeometryRectangleResultModel).Width;
+                ws.Cells[_rowIdx, 5] = item.GeometryResult.Roughness.Ra;
+                ws.Cells[_rowIdx, 6] = item.GeometryResult.Roughness.Rp;
+                ws.Cells[_rowIdx, 7] = item.GeometryResult.Roughness.Rv;
+                ws.Cells[_rowIdx, 8] = item.GeometryResult.Roughness.Rq;
+                ws.Cells[_rowIdx, 9] = item.GeometryResult.Roughness.Rz;
 
-                _colIdx++;
+                _rowIdx++;
             }
 
         }
@@ -413,22 +413,22 @@ namespace beldeVan.ContentControls._2DGeometry
             ws.Cells[1, 7] = "Rq";
             ws.Cells[1, 8] = "Rz";
 
-            int _colIdx = 2;
+            int _rowIdx = 2;
 
             foreach (var item in items)
             {
 
-                ws.Cells[_colIdx, 1] = (item.GeometryResult as GeometryEllipseResultModel).Area;
-                ws.Cells[_colIdx, 2] = (item.GeometryResult as GeometryEllipseResultModel).Radius;
-                ws.Cells[_colIdx, 3] = (item.GeometryResult as GeometryEllipseResultModel).Circumference;
+                ws.Cells[_rowIdx, 1] = (item.GeometryResult as GeometryEllipseResultModel).Area;
+                ws.Cells[_rowIdx, 2] = (item.GeometryResult as GeometryEllipseResultModel).Radius;
+                ws.Cells[_rowIdx, 3] = (item.GeometryResult as GeometryEllipseResultModel).Circumference;
 
-                ws.Cells[_colIdx, 4] = item.GeometryResult.Roughness.Ra;
-                ws.Cells[_colIdx, 5] = item.GeometryResult.Roughness.Rp;
-                ws.Cells[_colIdx, 6] = item.GeometryResult.Roughness.Rv;
-                ws.Cells[_colIdx, 7] = item.GeometryResult.Roughness.Rq;
-                ws.Cells[_colIdx, 8] = item.GeometryResult.Roughness.Rz;
+                ws.Cells[_rowIdx, 4] = item.GeometryResult.Roughness.Ra;
+                ws.Cells[_rowIdx, 5] = item.GeometryResult.Roughness.Rp;
+                ws.Cells[_rowIdx, 6] = item.GeometryResult.Roughness.Rv;
+                ws.Cells[_rowIdx, 7] = item.GeometryResult.Roughness.Rq;
+                ws.Cells[_rowIdx, 8] = item.GeometryResult.Roughness.Rz;
 
-                _colIdx++;
+                _rowIdx++;
             }
         }
 

@@ -8,7 +8,7 @@ namespace beldeVan.Resources.DataTemplates
     {
         public override DataTemplate SelectTemplate(object item, DependencyObject container)
         {
-            return null as DataTemplate;
+            return null;
         }
     }
 }

@@ -1,5 +1,4 @@
 using System;
-using System.Collections.Generic;
 using System.Globalization;
 using System.Linq;
 using System.Windows.Data;
@@ -18,7 +17,7 @@ namespace beldeVan.ContentControls.Analysis.Profiles.Converters
 
             if (value != null && value is ISeries)
             {
-                var series = (IList<ProfilePoint>)(value as ISeries);
+                var series = value as ISeries;
                 var point1 = series[0];
                 var point2 = series[1];
                 var minValue = Math.Min(point1.Y, point2.Y);

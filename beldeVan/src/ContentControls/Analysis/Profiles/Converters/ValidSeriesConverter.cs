@@ -1,5 +1,4 @@
 using System;
-using System.Collections.Generic;
 using System.Collections.ObjectModel;
 using System.Globalization;
 using System.Windows.Data;
@@ -21,7 +20,7 @@ namespace beldeVan.ContentControls.Analysis.Profiles.Converters
                 return profilePoints;
             }
 
-            foreach (var point in (IEnumerable<ProfilePoint>)series)
+            foreach (var point in series)
             {
                 var newPoint = new ProfilePoint { X = point.X, Y = point.Y };
                 profilePoints.Add(newPoint);

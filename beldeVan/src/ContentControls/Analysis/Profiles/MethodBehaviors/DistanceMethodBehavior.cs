@@ -44,9 +44,9 @@ namespace beldeVan.ContentControls.Analysis.Profiles.MethodBehaviors
 
             var method = (DistanceMethodViewModel)item;
 
-            DiagramCoordinates diagram = e.XYDiagram.PointToDiagram(e.PositionOnChart);
+            DiagramCoordinates coordinates = e.XYDiagram.PointToDiagram(e.PositionOnChart);
 
-            var nearestPoint = SeriesViewerEventArgs.NearestPoint(method.Series, diagram);
+            var nearestPoint = SeriesViewerEventArgs.NearestPoint(method.Series, coordinates);
 
             try
             {
