@@ -17,7 +17,7 @@ namespace Next.Net.WPF.Controls.Shapes
         private byte[] _bitmapBackBuffer;
         private int _bitmapPixelWidth;
         private int _bitmapPixelHeight;
-        private int _bitmapStide;  
+        private int _bitmapStride;  
         #endregion
         #region dependency properties
         public static readonly DependencyProperty FillProperty =
@@ -82,7 +82,7 @@ namespace Next.Net.WPF.Controls.Shapes
 
             _bitmapPixelWidth = width + 1;
             _bitmapPixelHeight = height + 1;
-            _bitmapStide = (_bitmapPixelWidth * _pixelFormatBgra32.BitsPerPixel + 7) / 8;
+            _bitmapStride = (_bitmapPixelWidth * _pixelFormatBgra32.BitsPerPixel + 7) / 8;
             _bitmap = new WriteableBitmap(_bitmapPixelWidth, _bitmapPixelHeight, 96, 96, _pixelFormatBgra32, null);
             _bitmapBackBuffer = new byte[_bitmapPixelWidth * _bitmapPixelHeight * 4];
 
@@ -109,7 +109,7 @@ namespace Next.Net.WPF.Controls.Shapes
                 _bitmapBackBuffer[index * 4 + 3] = fillColor.A;
             }
 
-            bitmap.WritePixels(new Int32Rect(0, 0, pixelWidth, pixelHeight), _bitmapBackBuffer, _bitmapStide, 0);
+            bitmap.WritePixels(new Int32Rect(0, 0, pixelWidth, pixelHeight), _bitmapBackBuffer, _bitmapStride, 0);
         }
         #endregion
         #region override method

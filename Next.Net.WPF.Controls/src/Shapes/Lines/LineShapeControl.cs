@@ -11,7 +11,7 @@ namespace Next.Net.WPF.Controls.Shapes.Lines
     public class LineShapeControl : DrawableShapeControl
     {
         // Mouse Hot Key Distance
-        protected const int K_CLICK_BOUDNARY_OFFSET = 5;
+        protected const int K_CLICK_BOUNDARY_OFFSET = 5;
 
         #region Line Dependency Property
 
@@ -172,8 +172,8 @@ namespace Next.Net.WPF.Controls.Shapes.Lines
 
         private bool _InRange(System.Windows.Point p1, System.Windows.Point p2)
         {
-            return Math.Abs(p1.X - p2.X) < K_CLICK_BOUDNARY_OFFSET &&
-                   Math.Abs(p1.Y - p2.Y) < K_CLICK_BOUDNARY_OFFSET;
+            return Math.Abs(p1.X - p2.X) < K_CLICK_BOUNDARY_OFFSET &&
+                   Math.Abs(p1.Y - p2.Y) < K_CLICK_BOUNDARY_OFFSET;
         }
 
         #region Override Methods

@@ -8,7 +8,7 @@ namespace Next.Net.WPF.Controls.DrawingControls.Shapes.Ellipses
 {
     public class EllipseShapeControl : DrawableShapeControl
     {
-        protected const int K_CLICK_BOUDNARY_OFFSET = 5;
+        protected const int K_CLICK_BOUNDARY_OFFSET = 5;
 
         public static readonly DependencyProperty EllipseProperty = DependencyProperty.RegisterAttached(nameof(Ellipse),
             typeof(EllipseShape), typeof(EllipseShapeControl), new PropertyMetadata(new EllipseShape()));
@@ -18,7 +18,7 @@ namespace Next.Net.WPF.Controls.DrawingControls.Shapes.Ellipses
             return (EllipseShape) obj.GetValue(ShapeProperty);
         }
 
-        private static void SetEllipseroperty(DependencyObject obj, EllipseShape value)
+        private static void SetEllipseProperty(DependencyObject obj, EllipseShape value)
         {
             obj.SetValue(ShapeProperty, value);
         }
@@ -26,7 +26,7 @@ namespace Next.Net.WPF.Controls.DrawingControls.Shapes.Ellipses
         private EllipseShape Ellipse => GetEllipseProperty(this);
         private EllipseShape RenderEllipse => GetEllipseProperty(this);
 
-        private static void SetRenderEllipseroperty(DependencyObject obj, EllipseShape value)
+        private static void SetRenderEllipseProperty(DependencyObject obj, EllipseShape value)
         {
             obj.SetValue(RenderShapeProperty, value);
         }
@@ -84,7 +84,7 @@ namespace Next.Net.WPF.Controls.DrawingControls.Shapes.Ellipses
                     }
                     else if (_isRadiusClipped)
                     {
-                        if (_EllipseInRangePoinsts(point))
+                        if (_EllipseInRangePoints(point))
                         {
                             RenderEllipse.RadiusPoint = new Point(point);
                         }
@@ -104,10 +104,10 @@ namespace Next.Net.WPF.Controls.DrawingControls.Shapes.Ellipses
 
         private bool _InRange(System.Windows.Point p1, System.Windows.Point p2)
         {
-            return (Math.Abs(p1.X - p2.X) < K_CLICK_BOUDNARY_OFFSET) && (Math.Abs(p1.Y - p2.Y) < K_CLICK_BOUDNARY_OFFSET);
+            return (Math.Abs(p1.X - p2.X) < K_CLICK_BOUNDARY_OFFSET) && (Math.Abs(p1.Y - p2.Y) < K_CLICK_BOUNDARY_OFFSET);
         }
 
-        private bool _EllipseInRangePoinsts(System.Windows.Point mousePoint)
+        private bool _EllipseInRangePoints(System.Windows.Point mousePoint)
         {
             var r = Math.Sqrt(Math.Pow(Math.Abs(RenderEllipse.Center.X - mousePoint.X), 2) +
                               Math.Pow(Math.Abs(RenderEllipse.Center.Y - mousePoint.Y), 2));
@@ -157,7 +157,7 @@ namespace Next.Net.WPF.Controls.DrawingControls.Shapes.Ellipses
                 }
 
                 var cur = new Point(e.GetPosition(Owner));
-                if (_EllipseInRangePoinsts(cur))
+                if (_EllipseInRangePoints(cur))
                 {
                     RenderEllipse.RadiusPoint = new Point(cur);
                     Ellipse.RadiusPoint = RenderEllipse.RadiusPoint;
@@ -182,7 +182,7 @@ namespace Next.Net.WPF.Controls.DrawingControls.Shapes.Ellipses
                     return;
                 }
 
-                if (_EllipseInRangePoinsts(point))
+                if (_EllipseInRangePoints(point))
                 {
                     RenderEllipse.RadiusPoint = new Point(point);
                 }
