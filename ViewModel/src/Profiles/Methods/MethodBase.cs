@@ -65,7 +65,7 @@ namespace ViewModel.Profiles.Methods {
             var ratiosNode = node.ChildNodes[0];
             List<ProfilePoint> points = new List<ProfilePoint>();
             foreach (var pointNode in ratiosNode.ChildNodes) {
-                var index = (int)Math.Round(double.Parse((pointNode as XmlNode).InnerText) * Series.Count);
+                var index = (int)Math.Round(double.Parse((pointNode as XmlNode).InnerText) * Series.Count, 6);
                 points.Add(Series[index]);
             }
 
